@@ -1,0 +1,160 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+using VALTETIA.Mobile.Tables;
+using VALTETIA.SharedLibrary.Data;
+using SQLite;
+using Xamarin.Essentials;
+
+namespace VALTETIA.Mobile.Services
+{
+    /// <summary>
+    /// Every public method awaits InitAsync first, so the shared connection and both tables exist
+    /// before any query runs.
+    /// </summary>
+    public class DatabaseHandler
+    {
+        /// <summary>
+        /// Static, so all instances share one connection, opened on first use.
+        /// </summary>
+        private static SQLiteAsyncConnection db;
+
+        private async Task InitAsync()
+        {
+            // Only the first call opens the database; later calls return here.
+            if (db is not null)
+                return;
+
+            db = new SQLiteAsyncConnection(Path.Combine(FileSystem.AppDataDirectory, "UserDB.db"));
+
+            if (db.GetConnection().GetTableInfo(nameof(Payment)).Count <= 0)
+            {
+                // The Payment table is created only when it has no columns yet.
+                await db.CreateTableAsync<Payment>();
+            }
+
+            await db.CreateTableAsync<ContentsData>();
+        }
+
+        private static async Task<bool> TableExistsAsync(string tableName)
+        {
+            string cmd = "SELECT * FROM sqlite_master WHERE type = 'table' AND tbl_name = ?;";
+
+            if (await db.ExecuteAsync(cmd, tableName) > 1)
+            {
+                return true;
+            }
+
+            return false;
+        }
+
+        public async Task<int> Save(Payment payment)
+        {
+            await InitAsync();
+
+            try
+            {
+                // Any failure is swallowed and reported as 0 rows inserted.
+                return await db.InsertAsync(payment);
+            }
+            catch (Exception e)
+            {
+                var subject = e.Message;
+            }
+
+            return 0;
+        }
+
+        public async Task<int> Save(IEnumerable<ContentsData> contents)
+        {
+            await InitAsync();
+
+            try
+            {
+                // The true argument runs the whole insert in one transaction, so a failure adds no
+                // rows and returns 0.
+                return await db.InsertAllAsync(contents, true);
+            }
+            catch (Exception e)
+            {
+                var subject = e.Message;
+            }
+
+            return 0;
+        }
+
+        public async Task<int> Save(IEnumerable<ContentsData> contents, string languageCode, string CYear)
+        {
+            await InitAsync();
+
+            try
+            {
+                // Clears rows for this language and year before inserting, so saving again
+                // replaces them instead of adding duplicates.
+                await db.Table<ContentsData>().DeleteAsync(c => c.Languages == languageCode && c.CYear == CYear);
+                db.GetConnection().GetTableInfo(nameof(ContentsData));
+
+                await db.CreateTableAsync<ContentsData>();
+                return await db.InsertAllAsync(contents, true);
+            }
+            catch (Exception e)
+            {
+                var subject = e.Message;
+            }
+
+            return 0;
+        }
+
+        public async Task<IEnumerable<Payment>> GetPayment()
+        {
+            await InitAsync();
+            // Rows with a null Category appear in neither this list nor GetPaidLanguages.
+            return await db.Table<Payment>().Where(p => p.Category != "YS" && p.Category != "YT").ToListAsync();
+        }
+
+        public async Task<IEnumerable<Payment>> GetPaidLanguages()
+        {
+            await InitAsync();
+            return await db.Table<Payment>().Where(p => p.Category == "YS" || p.Category == "YT").ToListAsync();
+        }
+
+        public async Task<IEnumerable<ContentsData>> GetContents(string language, string cyear)
+        {
+            await InitAsync();
+            // Filters on LanguageLabel, not the language code.
+            return await db.Table<ContentsData>().Where(c => c.LanguageLabel == language && c.CYear == cyear)
+                                                 .ToListAsync();
+        }
+
+        public async Task<IEnumerable<ContentsData>> GetContents(string language, string cyear, string rating)
+        {
+            await InitAsync();
+            return await db.Table<ContentsData>()
+                .Where(c => c.LanguageLabel == language && c.CYear == cyear && c.Rating == rating)
+                .ToListAsync();
+        }
+
+        public async Task<IEnumerable<ContentsData>> GetYouthContents(string language, string cyear, string rating)
+        {
+            await InitAsync();
+            return await db.Table<ContentsData>()
+                .Where(c => c.LanguageLabel == language && c.CYear == cyear && c.Rating == rating)
+                .ToListAsync();
+        }
+
+        public async Task<int> DeletePayment(int id)
+        {
+            await InitAsync();
+            // Returns 0 when no payment has this id.
+            return await db.Table<Payment>().DeleteAsync(p => p.Id == id);
+        }
+
+        public async Task<int> DeleteYouthContents(string language, string cyear, string rating)
+        {
+            await InitAsync();
+            return await db.Table<ContentsData>().DeleteAsync(c => c.CYear == cyear && c.Rating == rating);
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace VALTETIA.Mobile.Services
+{
+    public interface IUserCookie
+    {
+        bool IsLoggedIn();
+        bool IsPaid();
+        bool IsRegistered();
+    }
+}

@@ -1,0 +1,12 @@
+using VALTETIA.SharedLibrary.Models;
+using Xamarin.Essentials;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace VALTETIA.Mobile.Views
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class LibraryPage : ContentPage
+    {
+    }
+}

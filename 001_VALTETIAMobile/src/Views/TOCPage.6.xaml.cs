@@ -1,0 +1,11 @@
+using VALTETIA.Mobile.Resources;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace VALTETIA.Mobile.Views
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class TOCPage : ContentPage
+    {
+    }
+}
