@@ -59,6 +59,7 @@ namespace VALTETIA.Mobile
             Barrel.ApplicationId = "RCCGDCECache";
             GlobalModule.GetDeviceID();
             DependencyService.Register<MockDataStore>();
+            DependencyService.Register<UserCookie>();
             MainPage = new AppShell();
             // Not awaited, so the constructor returns and the shell shows while registration and
             // then the content download run in the background; each step catches its own errors.

@@ -62,7 +62,7 @@ namespace VALTETIA.Mobile
                 };
                 paymentData.Category = "s";
 
-                App.Database.Save<Tables.Payment>(pmnts);
+                App.Database.Save(pmnts);
             }
             catch (Exception ex)
             {
@@ -72,6 +72,8 @@ namespace VALTETIA.Mobile
 
         private async void OnMenuItemClicked(object sender, EventArgs e)
         {
+            // Logging out clears the login flag, so the next login asks the server again.
+            DependencyService.Get<UserCookie>().Set("IsLoggedIn", false);
             // The "//" prefix makes this absolute, switching to the hidden LoginPage tab instead
             // of pushing onto the current stack.
             await Shell.Current.GoToAsync($"//LoginPage");

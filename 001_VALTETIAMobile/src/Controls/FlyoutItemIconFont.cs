@@ -5,7 +5,7 @@ namespace VALTETIA.Mobile.Controls
     public class FlyoutItemIconFont : FlyoutItem
     {
         public static readonly BindableProperty IconGlyphProperty = BindableProperty.Create(
-            propertyName: "IconGlyphProperty",
+            propertyName: "IconGlyph",
             returnType: typeof(string),
             declaringType: typeof(FlyoutItemIconFont),
             defaultBindingMode: BindingMode.OneWay,

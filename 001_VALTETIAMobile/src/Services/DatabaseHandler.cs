@@ -154,7 +154,7 @@ namespace VALTETIA.Mobile.Services
         public async Task<int> DeleteYouthContents(string language, string cyear, string rating)
         {
             await InitAsync();
-            return await db.Table<ContentsData>().DeleteAsync(c => c.CYear == cyear && c.Rating == rating);
+            return await db.Table<ContentsData>().DeleteAsync(c => c.LanguageLabel == language && c.CYear == cyear && c.Rating == rating);
         }
     }
 }

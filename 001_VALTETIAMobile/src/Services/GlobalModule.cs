@@ -1,4 +1,3 @@
-using VALTETIA.Mobile.Views.Language;
 using VALTETIA.SharedLibrary.Data;
 using MonkeyCache.FileStore;
 using System;
@@ -15,7 +14,7 @@ namespace VALTETIA.Mobile.Services
 {
     public static class GlobalModule
     {
-        public static readonly string BaseUri = "https://lessons.example";
+        public static readonly string BaseUri = Environment.GetEnvironmentVariable("VALTETIA_BASE_URI") ?? "https://lessons.example";
 
         public static readonly string CachedAccessories = "CachedAccessories";
 
@@ -448,10 +447,11 @@ namespace VALTETIA.Mobile.Services
         public static (string serviceCenterCode, string language, string grade, string seriesAndSchoolYear,
             string reference, string lanDescrip) UnscramblePaymentRef(string paymentRef)
         {
-            // Characters 32 to 46 of the reference are taken as one 15-character block, so input
-            // shorter than 47 characters throws ArgumentOutOfRangeException. Both the
-            // service-center code and the grade are read from the block's first character.
-            var strRef = paymentRef.Substring(32, 15);
+            // Characters 37 to 51 of the reference (after the 37 that GenerateRef writes) are taken
+            // as one 15-character block, the purchase key, so input shorter than 52 characters
+            // throws ArgumentOutOfRangeException. Both the service-center code and the grade are
+            // read from the block's first character.
+            var strRef = paymentRef.Substring(37, 15);
             var scCode = strRef.Substring(0, 1);
             var lang = strRef.Substring(3, 3);
             var grade = strRef.Substring(0, 1);

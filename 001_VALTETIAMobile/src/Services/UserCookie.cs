@@ -39,7 +39,7 @@ namespace VALTETIA.Mobile.Services
         }
         public string GetAppLanguageDescrip()
         {
-            return Preferences.Get("AppLanguageDecrip", "English");
+            return Preferences.Get("AppLanguageDescrip", "English");
         }
         public string GetAppCulture()
         {

@@ -31,7 +31,7 @@ namespace VALTETIA.Mobile.ViewModels
             await GlobalModule.ParseCodeTableFromCache();
             Facebook = GlobalModule.Facebook;
             Twitter = GlobalModule.Twitter;
-            VALTETIASite = GlobalModule.VALTETIASite;
+            ValteTiaSite = GlobalModule.VALTETIASite;
             WhatsApp = GlobalModule.WhatsApp;
             Telegram = GlobalModule.Telegram;
             SupportEmail = GlobalModule.SupportEmail;
@@ -41,14 +41,14 @@ namespace VALTETIA.Mobile.ViewModels
         /// Each web link falls back to a fixed address when its configured value is blank, then
         /// opens inside the app on a new page.
         /// </summary>
-        [ICommand]
+        [RelayCommand]
         async void ShowVALTETIASite()
         {
-            var result = string.IsNullOrWhiteSpace(VALTETIASite) ? "https://organisation.example" : VALTETIASite;
+            var result = string.IsNullOrWhiteSpace(ValteTiaSite) ? "https://organisation.example" : ValteTiaSite;
             await Application.Current.MainPage.Navigation.PushAsync(new SocialMediaPage(result));
         }
 
-        [ICommand]
+        [RelayCommand]
         async void ShowTwitter()
         {
 
@@ -56,7 +56,7 @@ namespace VALTETIA.Mobile.ViewModels
             await Application.Current.MainPage.Navigation.PushAsync(new SocialMediaPage(result));
         }
 
-        [ICommand]
+        [RelayCommand]
         async void ShowFacebook()
         {
             var result = string.IsNullOrWhiteSpace(Facebook) ? "https://facebook.com" : Facebook;
@@ -68,7 +68,7 @@ namespace VALTETIA.Mobile.ViewModels
         /// goes to the store page for their platform, and other platforms get an unsupported
         /// message.
         /// </summary>
-        [ICommand]
+        [RelayCommand]
         async void ShowTelegram()
         {
 
@@ -86,7 +86,7 @@ namespace VALTETIA.Mobile.ViewModels
         /// The handler is async void, so exceptions are caught here to stop them escaping to the
         /// caller.
         /// </summary>
-        [ICommand]
+        [RelayCommand]
         async void ShowWhatsApp()
         {
             try
@@ -114,7 +114,7 @@ namespace VALTETIA.Mobile.ViewModels
             }
         }
 
-        [ICommand]
+        [RelayCommand]
         async void ShowEmail()
         {
             await Browser.OpenAsync("https://organisation-info.example/");

@@ -73,7 +73,7 @@ namespace VALTETIA.Mobile.ViewModels
         }
         async void OnAddItem(object obj)
         {
-            await Shell.Current.GoToAsync(nameof(NewItemPage));
+            await Shell.Current.GoToAsync("NewItemPage");
         }
         async void OnItemSelected(Item item)
         {
@@ -81,7 +81,7 @@ namespace VALTETIA.Mobile.ViewModels
                 return;
 
             // This will push the ItemDetailPage onto the navigation stack
-            await Shell.Current.GoToAsync($"{nameof(ItemDetailPage)}?{nameof(ItemDetailViewModel.ItemId)}={item.Id}");
+            await Shell.Current.GoToAsync($"ItemDetailPage?{nameof(ItemDetailViewModel.ItemId)}={item.Id}");
         }
     }
 }

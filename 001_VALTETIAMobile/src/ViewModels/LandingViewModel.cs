@@ -26,13 +26,13 @@ namespace VALTETIA.Mobile.ViewModels
             // falls back to a default link in that case.
             OnInitAsync();
         }
-        [ICommand]
+        [RelayCommand]
         async void ShowHYMNPage()
         {
             await Application.Current.MainPage.Navigation.PushModalAsync(new HYMNPage());
         }
 
-        [ICommand]
+        [RelayCommand]
         async void ShowLanguageSelectionPage()
         {
             var languageVM = new LanguageSelectionViewModel();
@@ -40,25 +40,25 @@ namespace VALTETIA.Mobile.ViewModels
             await Application.Current.MainPage.Navigation.PushAsync(new LanguagePickPage());
         }
 
-        [ICommand]
+        [RelayCommand]
         async void ShowProgrammePage()
         {
             await Application.Current.MainPage.Navigation.PushAsync(new ProgrammesPage());
         }
 
-        [ICommand]
+        [RelayCommand]
         async void ShowPrefacePage()
         {
             await Application.Current.MainPage.Navigation.PushAsync(new PrefacePage());
         }
 
-        [ICommand]
+        [RelayCommand]
         async void ShowVALTETIASite()
         {
             await Browser.OpenAsync("https://church.example/", BrowserLaunchMode.SystemPreferred);
         }
 
-        [ICommand]
+        [RelayCommand]
         async void ShowManualPage()
         {
             // Stops a second tap from pushing another page while one push is still running.
@@ -85,7 +85,7 @@ namespace VALTETIA.Mobile.ViewModels
             }
         }
 
-        [ICommand]
+        [RelayCommand]
         async void ShowTOCPage()
         {
             // Same guard as ShowManualPage: one push at a time, with content hidden until it
@@ -109,13 +109,13 @@ namespace VALTETIA.Mobile.ViewModels
             }
         }
 
-        [ICommand]
+        [RelayCommand]
         async void ShowAboutPage()
         {
             await Application.Current.MainPage.Navigation.PushAsync(new AboutPage());
         }
 
-        [ICommand]
+        [RelayCommand]
         async void ShowYouthPage()
         {
             await Application.Current.MainPage.Navigation.PushAsync(new YouthPage());
@@ -126,13 +126,13 @@ namespace VALTETIA.Mobile.ViewModels
             await GlobalModule.ParseCodeTableFromCache();
             Telegram = GlobalModule.Telegram;
         }
-        [ICommand]
+        [RelayCommand]
         async void ShowContactPage()
         {
             await Application.Current.MainPage.Navigation.PushModalAsync(new ContactPage());
         }
 
-        [ICommand]
+        [RelayCommand]
         async void ShowTelegram()
         {
             // Checks whether the tg scheme can be opened, which tells whether the chat app is

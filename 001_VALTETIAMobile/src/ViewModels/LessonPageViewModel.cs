@@ -72,6 +72,9 @@ public partial class LessonPageViewModel : BaseViewModel
 
     public LessonPageViewModel()
     {
+        ShowHYMNPageCommand = new Command(() => { ShowHYMNPage(); });
+        ShowPrefacePageCommand = new Command(() => { ShowPrefacePage(); });
+        ShowTeachersInfoPageCommand = new Command(() => { ShowTeachersInfoPage(); });
     }
 
     public LessonPageViewModel(ContentsData contents)
@@ -83,11 +86,6 @@ public partial class LessonPageViewModel : BaseViewModel
         if (IsBusy)
             return;
         IsBusy = true;
-        // The commands are created only in the constructors that take contents. An instance built
-        // with the parameterless constructor has null commands.
-        ShowHYMNPageCommand = new Command(() => { ShowHYMNPage(); });
-        ShowPrefacePageCommand = new Command(() => { ShowPrefacePage(); });
-        ShowTeachersInfoPageCommand = new Command(() => { ShowTeachersInfoPage(); });
         LessonContents = contents;
         InitContentData();
         // A null Topic gives an empty title instead of null.
@@ -107,9 +105,6 @@ public partial class LessonPageViewModel : BaseViewModel
         // IsTeacher is set before the content is copied, so it is already in place when the
         // properties are filled.
         IsTeacher = isteacher;
-        ShowHYMNPageCommand = new Command(() => { ShowHYMNPage(); });
-        ShowPrefacePageCommand = new Command(() => { ShowPrefacePage(); });
-        ShowTeachersInfoPageCommand = new Command(() => { ShowTeachersInfoPage(); });
         LessonContents = contents;
         InitContentData();
         Title = LessonContents.Topic ?? "";
@@ -420,7 +415,7 @@ public partial class LessonPageViewModel : BaseViewModel
 
     public int IconSize
     {
-        get => fontSizeSubHeadings;
+        get => iconSize;
         set
         {
             if (iconSize != value)
@@ -567,7 +562,7 @@ public partial class LessonPageViewModel : BaseViewModel
     /// here, so it stays where it was set. The minus button depends on whichever clamping setter
     /// runs last, here FontSizeBody2. If the steps are reordered, its state can change.
     /// </summary>
-    [ICommand]
+    [RelayCommand]
     private void IncreaseFontSize()
     {
         AvatarSize += 1;
@@ -585,7 +580,7 @@ public partial class LessonPageViewModel : BaseViewModel
     /// reaches that floor. For example, FontSizeBody2 at 15 becomes 14, its minimum, and hides the
     /// minus button. A further press asks for 13, which is clamped back to 14.
     /// </summary>
-    [ICommand]
+    [RelayCommand]
     private void DecreaseFontSize()
     {
         AvatarSize -= 1;

@@ -310,7 +310,7 @@ namespace VALTETIA.Mobile.ViewModels
         /// Opens the anthem page modally on top of the app's current main page. The toolkit exposes
         /// this method as ShowAnthemPageCommand.
         /// </summary>
-        [ICommand]
+        [RelayCommand]
         private async Task ShowAnthemPage()
         {
             await Application.Current.MainPage.Navigation.PushModalAsync(new HYMNPage());
@@ -597,7 +597,7 @@ namespace VALTETIA.Mobile.ViewModels
         /// event. Because FontSizeBody2 is the last font setter called, its result decides
         /// ShowMinusMagnifier.
         /// </summary>
-        [ICommand]
+        [RelayCommand]
         private void IncreaseFontSize()
         {
             AvatarSize += 1;
@@ -615,7 +615,7 @@ namespace VALTETIA.Mobile.ViewModels
         /// repeated presses stop shrinking them. The minus button hides once FontSizeBody2 reaches
         /// 14, whatever the other sizes are.
         /// </summary>
-        [ICommand]
+        [RelayCommand]
         private void DecreaseFontSize()
         {
             AvatarSize -= 1;

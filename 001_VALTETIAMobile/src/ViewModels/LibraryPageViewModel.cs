@@ -43,7 +43,7 @@ public partial class LibraryPageViewModel : BaseViewModel
         await GetContentAsync(DisplayLanguage, DisplayCYear);
     }
 
-    [ICommand]
+    [RelayCommand]
     private async Task RefreshDisplay()
     {
         await GetContentAsync(DisplayLanguage, DisplayCYear);
@@ -62,11 +62,11 @@ public partial class LibraryPageViewModel : BaseViewModel
                 string calenYear = c.CYear;
                 string noNdocnumber = null;
                 bool isPaid = false;
-                // Manuals for 2021-2022 are checked by language alone. The same answer applies to
-                // both student and teacher, and no document number is built.
+                // Manuals for 2021-2022 are checked by language and edition alone, and no document
+                // number is built.
                 if (c.CYear == "2021-2022")
                 {
-                    isPaid = _cookies.IsPaid(language, true);
+                    isPaid = _cookies.IsPaid(language, !isStudent);
                 }
                 else
                 {
@@ -98,13 +98,13 @@ public partial class LibraryPageViewModel : BaseViewModel
         }
     }
 
-    [ICommand]
+    [RelayCommand]
     private async void ShowStudentLessonPage(int id)
     {
         await ShowLessonPage(id, true);
     }
 
-    [ICommand]
+    [RelayCommand]
     private async void ShowTeacherLessonPage(int id)
     {
         await ShowLessonPage(id, false);
@@ -353,11 +353,10 @@ public partial class LibraryPageViewModel : BaseViewModel
         get { return selectedLanguage; }
         set
         {
-            if (selectedLanguage != value)
+            if (value != null && selectedLanguage != value)
             {
                 selectedLanguage = value;
-                // A null assignment gets past the inequality check and throws here when
-                // LanguageLabel is read. This setter does not reload content; RefreshDisplay must
+                // A null assignment is ignored. This setter does not reload content; RefreshDisplay must
                 // run to show the new language.
                 DisplayLanguage = selectedLanguage.LanguageLabel;
                 Title = DisplayLanguage + ", " + DisplayCYear;
@@ -371,11 +370,10 @@ public partial class LibraryPageViewModel : BaseViewModel
         get { return selectedCYear; }
         set
         {
-            if (selectedCYear != value)
+            if (value != null && selectedCYear != value)
             {
                 selectedCYear = value;
-                // A null assignment gets past the inequality check and throws here when CYear is
-                // read. The content list is not reloaded until RefreshDisplay runs.
+                // A null assignment is ignored. The content list is not reloaded until RefreshDisplay runs.
                 DisplayCYear = selectedCYear.CYear;
                 Title = DisplayLanguage + ", " + DisplayCYear;
             }

@@ -14,7 +14,7 @@ namespace VALTETIA.Mobile.ViewModels;
 /// </summary>
 public class LoginViewModel : BaseViewModel
 {
-    private readonly IEndPointService _endPointService = RestService.For<IEndPointService>("https://mobile-api.example");
+    private readonly IEndPointService _endPointService = RestService.For<IEndPointService>(GlobalModule.BaseUri);
     private UserCookie _cookiesService;
 
     public Command LoginCommand { get; }
@@ -56,7 +56,7 @@ public class LoginViewModel : BaseViewModel
                 this.IsBusy = true;
             }
             // This call is not guarded by IsBusy, so a second tap while a request is running sends
-            // another login. Any exception from the call still reaches the finally block.
+            // another login.
             Response resp = await _endPointService.Login(login);
             // Success requires both the status text "Success" and an Id of 0. An Id of -1 means a
             // wrong password and -2 an unknown email; any other result shows the generic error.
@@ -78,6 +78,12 @@ public class LoginViewModel : BaseViewModel
                 await Application.Current.MainPage.DisplayAlert(AppResource.INFORMATION, AppResource.INVALID_EMAIL, "Ok");
                 return;
             }
+            await Application.Current.MainPage.DisplayAlert(AppResource.ERROR, AppResource.WENT_WRONG, "Ok");
+        }
+        catch (System.Exception ex)
+        {
+            // A server that cannot be reached is reported instead of escaping this async void.
+            Microsoft.AppCenter.Crashes.Crashes.TrackError(ex, new System.Collections.Generic.Dictionary<string, string> { { nameof(OnLoginClicked), "LoginViewModel.cs" } });
             await Application.Current.MainPage.DisplayAlert(AppResource.ERROR, AppResource.WENT_WRONG, "Ok");
         }
         finally

@@ -68,7 +68,7 @@ public partial class ManualCarouselHomeViewModel : BaseViewModel
     /// Starts a card payment for CurrentItem, but only after checking registration, an earlier
     /// purchase, availability, connectivity and any payment still unresolved.
     /// </summary>
-    [ICommand]
+    [RelayCommand]
     async void ShowPaymentPage()
     {
         string message;
@@ -80,8 +80,8 @@ public partial class ManualCarouselHomeViewModel : BaseViewModel
             Shell.Current.FlyoutIsPresented = false;
             return;
         }
-        // Assumes a carousel item is selected; with none, the property reads below throw.
         var content = CurrentItem;
+        if (content is null) return;
         var MA = "M";
         var purchaseCategory = "t";
         if (content.IsStudent) purchaseCategory = "s";
@@ -150,7 +150,8 @@ public partial class ManualCarouselHomeViewModel : BaseViewModel
 
                 // Each attempt gets a new reference, and the amount is the edition price picked
                 // above.
-                string reference = GenerateRef(VALTETIACategory.A);
+                // The purchase key follows the reference, as the carts build it.
+                string reference = GenerateRef(VALTETIACategory.A) + itemToPurchase;
                 var pendingModel = new PaystackModel
                 {
                     email = email,
@@ -173,13 +174,13 @@ public partial class ManualCarouselHomeViewModel : BaseViewModel
         return;
     }
 
-    [ICommand]
+    [RelayCommand]
     async Task ShowManualPage()
     {
         await Application.Current.MainPage.Navigation.PushAsync(new ManualPage());
     }
 
-    [ICommand]
+    [RelayCommand]
     async Task ShowTOCPage()
     {
         // Blocks repeated taps while the contents page is being pushed; the flag is cleared in
@@ -203,7 +204,7 @@ public partial class ManualCarouselHomeViewModel : BaseViewModel
         }
     }
 
-    [ICommand]
+    [RelayCommand]
     async Task ShowHomePage()
     {
         await Shell.Current.GoToAsync("///home");
@@ -215,7 +216,7 @@ public partial class ManualCarouselHomeViewModel : BaseViewModel
     /// Fills the carousel from the cached catalogue and counts its entries; IsBusy makes
     /// overlapping calls return at once.
     /// </summary>
-    [ICommand]
+    [RelayCommand]
     async Task GetManualsCarousels()
     {
         if (IsBusy) return;

@@ -39,9 +39,9 @@ public partial class ManualViewModel : BaseViewModel
     /// views bound to those refresh together.
     /// </summary>
     [ObservableProperty]
-    [AlsoNotifyChangeFor(nameof(IsTeacher))]
-    [AlsoNotifyChangeFor(nameof(BColor))]
-    [AlsoNotifyChangeFor(nameof(ShownManual))]
+    [NotifyPropertyChangedFor(nameof(IsTeacher))]
+    [NotifyPropertyChangedFor(nameof(BColor))]
+    [NotifyPropertyChangedFor(nameof(ShownManual))]
     private bool isStudent = true;
 
     [ObservableProperty]
@@ -117,7 +117,7 @@ public partial class ManualViewModel : BaseViewModel
         }
     }
 
-    [ICommand]
+    [RelayCommand]
     private void ShowTeachersCart()
     {
         if (currentTheme == OSAppTheme.Dark)
@@ -151,7 +151,7 @@ public partial class ManualViewModel : BaseViewModel
         return isAvailable;
     }
 
-    [ICommand]
+    [RelayCommand]
     private void ShowStudentsCart()
     {
         if (currentTheme == OSAppTheme.Dark)
@@ -193,7 +193,7 @@ public partial class ManualViewModel : BaseViewModel
     /// The IsBusy guard drops a call made while a load or payment is in progress, rather than
     /// queueing it.
     /// </summary>
-    [ICommand]
+    [RelayCommand]
     private async Task GetManuals()
     {
         if (IsBusy)
@@ -264,7 +264,7 @@ public partial class ManualViewModel : BaseViewModel
     /// async void because the CurrentItem setter starts it; exceptions are not caught here, only
     /// IsBusy is reset in finally.
     /// </summary>
-    [ICommand]
+    [RelayCommand]
     private async void ShowPaymentPage()
     {
         if (IsBusy)

@@ -36,10 +36,10 @@ namespace VALTETIA.Mobile.ViewModels
         }
 
         /// <summary>
-        /// The [ICommand] attribute generates a command for this method; passing "1" as the
+        /// The [RelayCommand] attribute generates a command for this method; passing "1" as the
         /// parameter forces a download when there is full internet access.
         /// </summary>
-        [ICommand]
+        [RelayCommand]
         async Task ShowProgrames(string fr)
         {
 

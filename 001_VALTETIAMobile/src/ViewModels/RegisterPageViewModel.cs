@@ -15,7 +15,7 @@ namespace VALTETIA.Mobile.ViewModels
     {
 
 
-        private readonly IEndPointService _endPointService = RestService.For<IEndPointService>("https://service.example");
+        private readonly IEndPointService _endPointService = RestService.For<IEndPointService>(GlobalModule.BaseUri);
 
         /// <summary>
         /// Device-local store for the registration flag and the email, resolved through the Forms

@@ -3,7 +3,6 @@ using System;
 using VALTETIA.Mobile.Resources.Culture;
 using VALTETIA.SharedLibrary.Data;
 using Xamarin.Forms;
-using VALTETIA.Mobile.Pages;
 using Refit;
 using Microsoft.AppCenter.Analytics;
 
@@ -13,7 +12,7 @@ namespace VALTETIA.Mobile.ViewModels
     {
 
 
-        private readonly IEndPointService _endPointService = RestService.For<IEndPointService>("https://service.example");
+        private readonly IEndPointService _endPointService = RestService.For<IEndPointService>(GlobalModule.BaseUri);
 
         private readonly UserCookie _cookiesService;
 

@@ -1,5 +1,4 @@
 using CommunityToolkit.Mvvm.ComponentModel;
-using VALTETIA.Mobile.Data;
 using VALTETIA.Mobile.Services;
 using System;
 using System.Collections.Generic;
@@ -154,12 +153,12 @@ namespace VALTETIA.Mobile.ViewModels
                 string? updated_ref = null;
 
 
-                // A 47-character reference is unscrambled to get the key to unlock; any other
+                // A 52-character reference is unscrambled to get the key to unlock; any other
                 // reference is cut to its first 15 characters, which throws if it is shorter than
                 // 15 and lands in the catch.
-                if (stripped_ref.Length == 47)
+                if (stripped_ref.Length == 52)
                 {
-                    updated_ref = GlobalModule.UnscramblePaymentRef(payment_ref: resolvedPaymentData.Reference).update;
+                    updated_ref = GlobalModule.UnscramblePaymentRef(paymentRef: resolvedPaymentData.Reference).reference;
                 }
                 else
                 {
@@ -188,7 +187,7 @@ namespace VALTETIA.Mobile.ViewModels
                 };
 
                 // The saved history keeps the full reference from the server, not the derived key.
-                App.Database.Save(payment);
+                await App.Database.Save(payment);
 
                 await Application.Current.MainPage.DisplayAlert(AppResource.SUCCESS, AppResource.TRANS_SUCESSFLY_RSVLD + " " + resolvedPaymentData.LanguageLabel, "OK");
 

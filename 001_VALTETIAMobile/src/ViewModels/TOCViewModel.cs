@@ -18,7 +18,6 @@ using Microsoft.AppCenter.Crashes;
 using TimeSpan = System.TimeSpan;
 using System.Net.Http;
 using VALTETIA.Mobile.Models;
-using VALTETIA.SharedLibrary.Context;
 using Microsoft.AppCenter.Analytics;
 
 namespace VALTETIA.Mobile.ViewModels
@@ -68,7 +67,7 @@ namespace VALTETIA.Mobile.ViewModels
 		[ObservableProperty]
 		private string bColor;
 		[ObservableProperty]
-		[AlsoNotifyChangeFor(nameof(IsTeacher), nameof(BColor), nameof(ShownManual))]
+		[NotifyPropertyChangedFor(nameof(IsTeacher), nameof(BColor), nameof(ShownManual))]
 		private bool isStudent = true;
 
 		[ObservableProperty]
@@ -176,7 +175,7 @@ namespace VALTETIA.Mobile.ViewModels
 			}
 		}
 
-		[ICommand]
+		[RelayCommand]
 		private async void BulkPurchase(string caller)
 		{
 			if (caller == "t")
@@ -188,7 +187,7 @@ namespace VALTETIA.Mobile.ViewModels
 		}
 
 		public bool IsTeacher => !isStudent;
-		[ICommand]
+		[RelayCommand]
 		private void ShowTeacherTOCView()
 		{
             // Dark theme uses black for both views. Light theme uses pink for teacher and teal for
@@ -207,7 +206,7 @@ namespace VALTETIA.Mobile.ViewModels
 			IsStudent = false;
 		}
 
-		[ICommand]
+		[RelayCommand]
 		private void ShowStudentTOCView()
 		{
 			if (currentTheme == OSAppTheme.Dark)

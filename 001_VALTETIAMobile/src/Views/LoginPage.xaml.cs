@@ -15,9 +15,21 @@ namespace VALTETIA.Mobile.Views
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class LoginPage : ContentPage
     {
+        private Button btnLogin;
+
         public LoginPage()
         {
             InitializeComponent();
+        }
+
+        async void Button_Clicked(object sender, EventArgs e)
+        {
+            await Shell.Current.GoToAsync("//home");
+        }
+
+        async void btnRegister_Clicked(object sender, EventArgs e)
+        {
+            await Shell.Current.GoToAsync("registration");
         }
 
         private static Color ResourceColor(string key)
@@ -48,6 +60,7 @@ namespace VALTETIA.Mobile.Views
         /// </summary>
         private void InitializeComponent()
         {
+            BindingContext = new ViewModels.LoginViewModel();
             var invalidStyle = new Style(typeof(Entry));
             invalidStyle.Setters.Add(new Setter { Property = Entry.TextColorProperty, Value = Color.Red });
             var validStyle = new Style(typeof(Entry));

@@ -1,6 +1,5 @@
 using VALTETIA.Mobile.Services;
 using VALTETIA.Mobile.ViewModels;
-using VALTETIA.SharedLibrary.Models;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

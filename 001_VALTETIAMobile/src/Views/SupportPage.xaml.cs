@@ -3,9 +3,6 @@ using VALTETIA.Mobile.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Xamarin.Essentials;
-using VALTETIA.Mobile.Strings;
-using VALTETIA.Mobile.Messages;
-using VALTETIA.Mobile.Services.Interfaces;
 using VALTETIA.SharedLibrary;
 
 namespace VALTETIA.Mobile.Views

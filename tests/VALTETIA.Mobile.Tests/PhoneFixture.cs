@@ -1,0 +1,71 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Net.Http;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Threading;
+using VALTETIA.Host;
+using Xunit;
+
+namespace VALTETIA.Mobile.Tests
+{
+    /// <summary>Starts the server stand-in once, on a free port of this machine, for every test.</summary>
+    public sealed class ServerFixture : IDisposable
+    {
+        readonly Process server;
+        public string BaseUri { get; }
+
+        public ServerFixture()
+        {
+            var listener = new TcpListener(System.Net.IPAddress.Loopback, 0);
+            listener.Start();
+            var port = ((System.Net.IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            BaseUri = $"http://127.0.0.1:{port}";
+            var configuration = new DirectoryInfo(AppContext.BaseDirectory).Parent.Name;
+            var dll = Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "../../../../../stubs/Server/bin", configuration, "net10.0/VALTETIA.Server.dll"));
+            var start = new ProcessStartInfo("dotnet", $"\"{dll}\"") { RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false };
+            start.Environment["VALTETIA_SERVER_URL"] = BaseUri;
+            server = Process.Start(start);
+            server.OutputDataReceived += (_, _) => { };
+            server.ErrorDataReceived += (_, _) => { };
+            server.BeginOutputReadLine();
+            server.BeginErrorReadLine();
+            using var http = new HttpClient();
+            for (var tries = 0; ; tries++)
+            {
+                try { http.GetStringAsync(BaseUri + "/home/retrieveprogramme").Wait(); break; }
+                catch when (tries < 100) { Thread.Sleep(200); }
+            }
+            // GlobalModule reads the address once, so it is set before the app's code first runs.
+            Environment.SetEnvironmentVariable("VALTETIA_BASE_URI", BaseUri);
+        }
+
+        public void Dispose()
+        {
+            server.Kill(true);
+            server.Dispose();
+        }
+    }
+
+    [CollectionDefinition("phone")]
+    public class PhoneCollection : ICollectionFixture<ServerFixture> { }
+
+    /// <summary>Each test starts the app in a fresh data folder, as on a new phone.</summary>
+    [Collection("phone")]
+    public abstract class PhoneTest
+    {
+        protected PhoneTest(ServerFixture server)
+        {
+            Server = server;
+            Environment.SetEnvironmentVariable("VALTETIA_DATA", Path.Combine(Path.GetTempPath(), "valtetia-tests", Guid.NewGuid().ToString("N")));
+            // The app keeps one database connection for its life; a new phone opens its own.
+            typeof(Services.DatabaseHandler).GetField("db", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        }
+
+        protected ServerFixture Server { get; }
+
+        protected Phone StartPhone() => Phone.Start();
+    }
+}

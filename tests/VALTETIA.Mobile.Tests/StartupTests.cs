@@ -1,0 +1,25 @@
+using Xunit;
+
+namespace VALTETIA.Mobile.Tests
+{
+    public class StartupTests : PhoneTest
+    {
+        public StartupTests(ServerFixture server) : base(server) { }
+
+        [Fact]
+        public void FirstStartDownloadsTheCatalogueAndShowsACardForEachManualOnSale()
+        {
+            var phone = StartPhone();
+
+            var screen = phone.Run("show");
+
+            Assert.Contains("FLYOUT Home | Manuals | Carts | Library | VALTETIA | Support | Logout", screen);
+            Assert.Contains("== ManualCarouselHomePage", screen);
+            // English: student and teacher editions on sale; French: the student edition only.
+            Assert.Contains("ROW 1: English", screen);
+            Assert.Contains("ROW 2: English", screen);
+            Assert.Contains("ROW 3: French", screen);
+            Assert.DoesNotContain("ROW 4", screen);
+        }
+    }
+}
