@@ -119,13 +119,9 @@ namespace VALTETIA.Host
             });
         }
 
-        void ShowFlyout()
-        {
-            var items = Shell.Items.Where(i => i.FlyoutItemIsVisible && !string.IsNullOrEmpty(i.Title)).ToList();
-            output.WriteLine("FLYOUT " + string.Join(" | ", items.Select(i => i.Title)));
-            foreach (var item in items.Where(i => i is IMenuItemController))
-                targets.Add(new Target { Text = item.Title, Tap = ((IMenuItemController)item).Activate });
-        }
+        IEnumerable<ShellItem> FlyoutItems => Shell.Items.Where(i => i.FlyoutItemIsVisible && !string.IsNullOrEmpty(i.Title));
+
+        void ShowFlyout() => output.WriteLine("FLYOUT " + string.Join(" | ", FlyoutItems.Select(i => i.Title)));
 
         Target Find(string text)
         {
@@ -258,7 +254,10 @@ namespace VALTETIA.Host
                 page.IsPlatformEnabled = true;
                 page.SendAppearing();
             }
-            targets.RemoveAll(t => !(t.Tap?.Target is IMenuItemController));
+            targets.Clear();
+            // The flyout's menu items (Logout) can be tapped from any page.
+            foreach (var item in FlyoutItems.Where(i => i is IMenuItemController))
+                targets.Add(new Target { Text = item.Title, Tap = ((IMenuItemController)item).Activate });
             output.WriteLine($"== {page.GetType().Name}: {page.Title}");
             RenderElement(page, null, null);
             foreach (var args in alerts)

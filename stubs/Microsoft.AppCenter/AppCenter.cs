@@ -26,7 +26,7 @@ namespace Microsoft.AppCenter.Crashes
     {
         public static void TrackError(Exception exception, IDictionary<string, string> properties = null)
         {
-            Console.Error.WriteLine($"TrackError {string.Join(",", properties?.Values ?? Array.Empty<string>())}: {exception}");
+            Console.Error.WriteLine($"TrackError {string.Join(",", properties?.Values ?? Array.Empty<string>())}: {exception.GetType().Name}: {exception.Message}");
         }
     }
 }
