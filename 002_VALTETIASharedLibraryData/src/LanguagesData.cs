@@ -6,11 +6,7 @@ namespace VALTETIA.SharedLibrary.Data
     /// </summary>
     public class LanguagesData
     {
-        /// <summary>
-        /// SN has no setter, so it stays zero in any instance built here, including ones read from
-        /// JSON.
-        /// </summary>
-        public int SN { get; }
+        public int SN { get; set; }
         public string Id { get; set; }
         public string Code { get; set; }
         public string Descrip { get; set; }

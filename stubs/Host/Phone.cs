@@ -58,7 +58,7 @@ namespace VALTETIA.Host
         void Raise(object args, string text)
         {
             alerts.Add(args);
-            output.WriteLine(text);
+            output.WriteLine(text.Replace("\n", " "));
         }
 
         void Capture(Action action)
@@ -123,10 +123,11 @@ namespace VALTETIA.Host
 
         void ShowFlyout() => output.WriteLine("FLYOUT " + string.Join(" | ", FlyoutItems.Select(i => i.Title)));
 
-        Target Find(string text)
+        Target Find(string text, Func<Target, bool> fits = null)
         {
-            var found = targets.FirstOrDefault(t => string.Equals(t.Text, text, StringComparison.OrdinalIgnoreCase))
-                ?? targets.FirstOrDefault(t => t.Text != null && t.Text.IndexOf(text, StringComparison.OrdinalIgnoreCase) >= 0);
+            var candidates = targets.Where(fits ?? (t => true)).ToList();
+            var found = candidates.FirstOrDefault(t => string.Equals(t.Text, text, StringComparison.OrdinalIgnoreCase))
+                ?? candidates.FirstOrDefault(t => t.Text != null && t.Text.IndexOf(text, StringComparison.OrdinalIgnoreCase) >= 0);
             if (found == null)
                 output.WriteLine("NOT FOUND " + text);
             return found;
@@ -136,7 +137,7 @@ namespace VALTETIA.Host
         {
             var at = rest.LastIndexOf(' ');
             var n = 0;
-            var target = at > 0 && int.TryParse(rest.Substring(at + 1), out n) ? Find(rest.Substring(0, at)) : null;
+            var target = at > 0 && int.TryParse(rest.Substring(at + 1), out n) ? Find(rest.Substring(0, at), t => t.SwipeItems?.Count > 0) : null;
             if (target?.SwipeItems == null || n < 1 || n > target.SwipeItems.Count)
             {
                 output.WriteLine("NO SWIPE ITEM " + rest);
@@ -261,7 +262,7 @@ namespace VALTETIA.Host
             output.WriteLine($"== {page.GetType().Name}: {page.Title}");
             RenderElement(page, null, null);
             foreach (var args in alerts)
-                output.WriteLine(args is AlertArguments a ? $"ALERT (waiting) {a.Title}: {a.Message} [{string.Join(", ", new[] { a.Accept, a.Cancel }.Where(b => b != null))}]" : "ACTIONSHEET (waiting)");
+                output.WriteLine(args is AlertArguments a ? $"ALERT (waiting) {a.Title}: {a.Message?.Replace("\n", " ")} [{string.Join(", ", new[] { a.Accept, a.Cancel }.Where(b => b != null))}]" : "ACTIONSHEET (waiting)");
         }
 
         /// <summary>Writes one element and its children; inside a list row, the row's texts are gathered instead.</summary>
@@ -289,6 +290,9 @@ namespace VALTETIA.Host
                     var imageTap = TapOf(image);
                     if (imageTap != null)
                         Show("IMAGE", IconName(image.Source), null, rowName, imageTap);
+                    return;
+                case Xamarin.CommunityToolkit.UI.Views.AvatarView avatar:
+                    Show("AVATAR", avatar.Text, null, rowName, TapOf(avatar));
                     return;
                 case Entry entry:
                     Show("ENTRY", $"{entry.Placeholder} = {(entry.IsPassword && !string.IsNullOrEmpty(entry.Text) ? "***" : entry.Text)}", null, rowName, null);

@@ -262,10 +262,10 @@ public partial class ManualViewModel : BaseViewModel
 
     /// <summary>
     /// async void because the CurrentItem setter starts it; exceptions are not caught here, only
-    /// IsBusy is reset in finally.
+    /// IsBusy is reset in finally. A card's own pay button passes that card.
     /// </summary>
     [RelayCommand]
-    private async void ShowPaymentPage()
+    private async void ShowPaymentPage(LanguagesData card = null)
     {
         if (IsBusy)
             return;
@@ -290,7 +290,7 @@ public partial class ManualViewModel : BaseViewModel
                 return;
             }
 
-            var cartsItem = CurrentItem;
+            var cartsItem = card ?? CurrentItem;
 
             if (cartsItem is null)
             {

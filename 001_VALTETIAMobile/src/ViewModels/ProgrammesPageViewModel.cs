@@ -134,7 +134,11 @@ namespace VALTETIA.Mobile.ViewModels
                 return Barrel.Current.Get<ProgrammeData[]>(CachedProgrammes);
             }
             // This is reached only when a cached copy exists but has expired: the stale copy is
-            // not used, and null tells the caller to stop.
+            // not used; online it is downloaded again, offline null tells the caller to stop.
+            if (Connectivity.NetworkAccess == NetworkAccess.Internet)
+            {
+                return await DownloadPrograme();
+            }
             await Application.Current.MainPage.DisplayAlert(LanguageData.ERROR, LanguageData.NO_INTERNET, "OK");
             return null;
         }

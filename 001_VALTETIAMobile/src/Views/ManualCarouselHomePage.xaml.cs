@@ -180,7 +180,7 @@ namespace VALTETIA.Mobile.Views
             {
                 Content = new ScrollView { Content = MainCarouselView }
             };
-            refreshView.SetBinding(RefreshView.IsRefreshingProperty, new Binding("IsBusy", BindingMode.TwoWay));
+            refreshView.SetBinding(RefreshView.IsRefreshingProperty, new Binding("IsBusy", BindingMode.OneWay));
             refreshView.SetBinding(RefreshView.CommandProperty, "GetManualsCarouselsCommand");
             refreshView.SetOnAppTheme(RefreshView.RefreshColorProperty, Resource("SystemGreen"), Resource("SystemWhite"));
             refreshView.Style = (Style)Resource("BaseRefreshView");

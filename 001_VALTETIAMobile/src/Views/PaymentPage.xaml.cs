@@ -119,7 +119,7 @@ namespace VALTETIA.Mobile.Views
                 Descrip = _paymentData.Descrip,
                 Email = _paymentData.OwnerEmail,
                 Language = reference.Item2,
-                PaymentDate = _paymentData.DateCreated,
+                PaymentDate = DateTime.Now,
                 Reference = _paymentData.PaymentRef,
                 LanguageLabel = reference.Item6
             };

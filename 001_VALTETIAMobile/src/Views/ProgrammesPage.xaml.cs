@@ -155,7 +155,7 @@ namespace VALTETIA.Mobile.Views
             Grid.SetRow(scrollView, 1);
 
             var refreshView = new RefreshView { CommandParameter = "1" };
-            refreshView.SetBinding(RefreshView.IsRefreshingProperty, "IsBusy", BindingMode.TwoWay);
+            refreshView.SetBinding(RefreshView.IsRefreshingProperty, "IsBusy", BindingMode.OneWay);
             refreshView.SetBinding(RefreshView.CommandProperty, "ShowProgramesCommand");
             refreshView.Style = (Style)Application.Current.Resources["BaseRefreshView"];
             refreshView.SetAppThemeColor(RefreshView.RefreshColorProperty, GetColor("SystemPink"), GetColor("SystemWhite"));
