@@ -83,6 +83,14 @@ namespace VALTETIA.Host
             }
         }
 
+        /// <summary>Waits for work of the app's own on the main thread, running what it posts meanwhile.</summary>
+        public T Wait<T>(System.Threading.Tasks.Task<T> task)
+        {
+            while (!task.IsCompleted)
+                loop.Pump(TimeSpan.FromMilliseconds(20), TimeSpan.FromMilliseconds(100));
+            return task.GetAwaiter().GetResult();
+        }
+
         /// <summary>Runs one command and returns what the phone showed.</summary>
         public string Run(string command)
         {

@@ -67,5 +67,24 @@ namespace VALTETIA.Mobile.Tests
         protected ServerFixture Server { get; }
 
         protected Phone StartPhone() => Phone.Start();
+
+        /// <summary>A phone whose user has registered and saved an e-mail, as registration leaves it.</summary>
+        protected Phone StartRegisteredPhone(string email = "reader@mail.example")
+        {
+            var phone = StartPhone();
+            var cookies = Xamarin.Forms.DependencyService.Get<Services.UserCookie>();
+            cookies.SetRegistration();
+            cookies.SetEmail(email);
+            return phone;
+        }
+
+        /// <summary>The billing service reports the payment on the page shown as made; only a test can.</summary>
+        protected static string ReportPayment(Phone phone)
+        {
+            var billing = (Plugin.PaystackInline.Forms.Plugin.PaystackWebView)phone.CurrentPage().FindByName("hybridWebView");
+            var reference = System.Text.Json.JsonDocument.Parse(billing.Data).RootElement.GetProperty("ref").GetString();
+            billing.ReportSuccessForTest("paid");
+            return reference;
+        }
     }
 }
