@@ -104,7 +104,7 @@ namespace VALTETIA.Mobile.ViewModels
 				// from cache.
 				if (Connectivity.NetworkAccess == NetworkAccess.Internet || Connectivity.NetworkAccess == NetworkAccess.ConstrainedInternet)
 				{
-					if (selectedTOC != value)
+					if (value != null && selectedTOC != value)
 					{
 						selectedTOC = value;
 
@@ -297,15 +297,16 @@ namespace VALTETIA.Mobile.ViewModels
 				SelectedLanguage = language;
 
                 var contents = await GetManualContent(language, readFromCache);
-                // The language actually shown is taken from the Q1 quarter of the returned data,
-                // which may differ from the requested code when it came from the cache.
-                language = contents.QuartersList.FirstOrDefault(ql => ql.Code == "Q1").Languages;
-                SelectedLanguage = language;
 
 				IsFirstLoad = false;
 
                 if (contents is null)
 					return;
+
+                // The language actually shown is taken from the Q1 quarter of the returned data,
+                // which may differ from the requested code when it came from the cache.
+                language = contents.QuartersList.FirstOrDefault(ql => ql.Code == "Q1").Languages;
+                SelectedLanguage = language;
 
 				_LD = await GlobalModule.ReadTOCFromCache(language);
                 (string, string, string, string) quarters = await GlobalModule.ReadQuartersFromCache(language);
