@@ -2,6 +2,8 @@
 // answered on one main thread that runs posted work in order.
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Net.Http;
 using System.Reflection;
@@ -18,6 +20,8 @@ namespace VALTETIA.Host
     public sealed class MainLoop : SynchronizationContext
     {
         readonly BlockingCollection<Action> queue = new BlockingCollection<Action>();
+
+        public MainLoop() => HttpWatch.Watch();
         public Thread Thread { get; } = Thread.CurrentThread;
         public Action<Exception> Crashed { get; set; } = ex => Console.Error.WriteLine("CRASH " + ex);
 
@@ -35,15 +39,51 @@ namespace VALTETIA.Host
                 }
         }
 
-        /// <summary>Runs posted work until none has come for <paramref name="idle"/>, or <paramref name="most"/> has passed.</summary>
+        /// <summary>
+        /// Runs posted work until none has come for <paramref name="idle"/> and no request to a
+        /// server is under way, or <paramref name="most"/> has passed.
+        /// </summary>
         public void Pump(TimeSpan idle, TimeSpan most)
         {
             var until = DateTime.UtcNow + most;
-            while (DateTime.UtcNow < until && queue.TryTake(out var work, idle))
+            while (DateTime.UtcNow < until)
             {
-                try { work(); }
-                catch (Exception ex) { Crashed(ex); }
+                if (queue.TryTake(out var work, idle))
+                {
+                    try { work(); }
+                    catch (Exception ex) { Crashed(ex); }
+                }
+                else if (HttpWatch.InFlight == 0)
+                    return;
             }
+        }
+    }
+
+    /// <summary>Counts the app's HTTP requests under way, from the HTTP client's own diagnostic events.</summary>
+    static class HttpWatch
+    {
+        static int inFlight;
+        public static int InFlight => Volatile.Read(ref inFlight);
+
+        static HttpWatch() => DiagnosticListener.AllListeners.Subscribe(new Observer<DiagnosticListener>(listener =>
+        {
+            if (listener.Name == "HttpHandlerDiagnosticListener")
+                listener.Subscribe(new Observer<KeyValuePair<string, object>>(e =>
+                {
+                    if (e.Key == "System.Net.Http.HttpRequestOut.Start") Interlocked.Increment(ref inFlight);
+                    else if (e.Key == "System.Net.Http.HttpRequestOut.Stop") Interlocked.Decrement(ref inFlight);
+                }));
+        }));
+
+        public static void Watch() { }
+
+        sealed class Observer<T> : IObserver<T>
+        {
+            readonly Action<T> next;
+            public Observer(Action<T> next) => this.next = next;
+            public void OnNext(T value) => next(value);
+            public void OnCompleted() { }
+            public void OnError(Exception error) { }
         }
     }
 
