@@ -51,7 +51,7 @@ namespace VALTETIA.Mobile.Tests
             var row = Assert.Single(phone.Wait(App.Database.GetPayment()));
             Assert.Equal(("ENG", "2025-2026", "English", reference), (row.Language, row.CYear, row.LanguageLabel, row.Reference));
             using var http = new HttpClient();
-            var answer = http.GetStringAsync($"{Server.BaseUri}/payment/resolvefailedmanualpayment2/{reference}/any").Result;
+            var answer = phone.Wait(http.GetStringAsync($"{Server.BaseUri}/payment/resolvefailedmanualpayment2/{reference}/any"));
             Assert.Contains("\"statusCode\":\"200\"", answer);
         }
 
@@ -68,10 +68,10 @@ namespace VALTETIA.Mobile.Tests
             phone.Run("back");
             // The payment went through, but the app never heard of it.
             using var http = new HttpClient();
-            http.PostAsync(Server.BaseUri + "/Payment/recordtransaction", JsonContent.Create(new SharedLibrary.Data.PaymentData
+            phone.Wait(http.PostAsync(Server.BaseUri + "/Payment/recordtransaction", JsonContent.Create(new SharedLibrary.Data.PaymentData
             {
                 PaymentRef = reference, Amount = 500, Currency = "NGN", Language = "ENG", CYear = "2025-2026", OwnerEmail = "reader@mail.example", Descrip = "MAN", Category = "s"
-            })).Result.EnsureSuccessStatusCode();
+            }))).EnsureSuccessStatusCode();
 
             var screen = phone.Run("tap 1:https");
 

@@ -20,11 +20,11 @@ namespace VALTETIA.Mobile.Tests
             return phone.Run("tap Resolve Payment");
         }
 
-        void RecordOnServer(string reference, string email) =>
-            new HttpClient().PostAsync(Server.BaseUri + "/Payment/recordtransaction", JsonContent.Create(new PaymentData
+        void RecordOnServer(VALTETIA.Host.Phone phone, string reference, string email) =>
+            phone.Wait(new HttpClient().PostAsync(Server.BaseUri + "/Payment/recordtransaction", JsonContent.Create(new PaymentData
             {
                 PaymentRef = reference, Amount = 500, Currency = "NGN", Language = "ENG", CYear = "2025-2026", OwnerEmail = email, Descrip = "MAN", Category = "s"
-            })).Result.EnsureSuccessStatusCode();
+            }))).EnsureSuccessStatusCode();
 
         [Fact]
         public void SupportOpensTheContacts()
@@ -65,8 +65,8 @@ namespace VALTETIA.Mobile.Tests
             var phone = StartRegisteredPhone();
             var foreign = GlobalModule.GenerateRef(GlobalModule.VALTETIACategory.A) + "MASENG2025-2026";
             var mine = GlobalModule.GenerateRef(GlobalModule.VALTETIACategory.A) + "MASENG2025-2026";
-            RecordOnServer(foreign, "someone@mail.example");
-            RecordOnServer(mine, "reader@mail.example");
+            RecordOnServer(phone, foreign, "someone@mail.example");
+            RecordOnServer(phone, mine, "reader@mail.example");
 
             Assert.Contains("ALERT Information: Payment Transaction Reference", Resolve(phone, null));
             phone.Run("answer OK");

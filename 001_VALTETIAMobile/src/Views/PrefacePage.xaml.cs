@@ -1,6 +1,3 @@
-using System;
-using VALTETIA.Mobile.Services;
-using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace VALTETIA.Mobile.Views
@@ -9,17 +6,11 @@ namespace VALTETIA.Mobile.Views
     /// Shows the PrefaceTitle and Preface of the saved language from the cached catalogue.
     /// </summary>
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class PrefacePage : ContentPage
+    public partial class PrefacePage : LanguageAccessoryPage
     {
         public PrefacePage()
         {
             InitializeComponent();
-            LoadAccessory();
-        }
-
-        async void LoadAccessory()
-        {
-            BindingContext = await GlobalModule.GetCurrentCultureAccessory();
         }
     }
 }

@@ -1,6 +1,3 @@
-using System;
-using VALTETIA.Mobile.Services;
-using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace VALTETIA.Mobile.Views
@@ -9,22 +6,11 @@ namespace VALTETIA.Mobile.Views
     /// Shows the PrefaceTitle and PrefaceTeacher of the saved language from the cached catalogue.
     /// </summary>
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class PrefacePageTeacher : ContentPage
+    public partial class PrefacePageTeacher : LanguageAccessoryPage
     {
         public PrefacePageTeacher()
         {
             InitializeComponent();
-            LoadAccessory();
-        }
-
-        async void LoadAccessory()
-        {
-            BindingContext = await GlobalModule.GetCurrentCultureAccessory();
-        }
-
-        async void Close_Clicked(object sender, EventArgs e)
-        {
-            await Navigation.PopModalAsync();
         }
     }
 }
