@@ -11,141 +11,140 @@ using VALTETIA.Mobile.Models;
 
 namespace VALTETIA.Mobile.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class TOCPage2 : ContentPage
-    {
-        TOCViewModel vm;
-        UserCookie _preferenceService;
-        public TOCPage2()
-        {
-            InitializeComponent();
+	[XamlCompilation(XamlCompilationOptions.Compile)]
+	public partial class TOCPage2 : ContentPage
+	{
+		TOCViewModel vm;
+		UserCookie _preferenceService;
+		public TOCPage2()
+		{
+			InitializeComponent();
 
-            _preferenceService = DependencyService.Get<UserCookie>();
+			_preferenceService = DependencyService.Get<UserCookie>();
 
-            vm = (TOCViewModel)BindingContext;
-            lvQuaterOne.ItemTemplate = new DataTemplate(CreateLessonCell);
-            lvQuaterTwo.ItemTemplate = new DataTemplate(CreateLessonCell2);
-            lvQuaterThree.ItemTemplate = new DataTemplate(CreateLessonCell3);
-            lvQuaterFour.ItemTemplate = new DataTemplate(() => new LessonCellTemplate { parentValues = new object[] { this }, root = this }.LoadDataTemplate());
-            lvYAYA.ItemTemplate = new DataTemplate(() => new LessonCellTemplate2 { parentValues = new object[] { this }, root = this }.LoadDataTemplate());
+			vm = (TOCViewModel)BindingContext;
+			lvQuaterOne.ItemTemplate = new DataTemplate(CreateLessonCell);
+			lvQuaterTwo.ItemTemplate = new DataTemplate(CreateLessonCell2);
+			lvQuaterThree.ItemTemplate = new DataTemplate(CreateLessonCell3);
+			lvQuaterFour.ItemTemplate = new DataTemplate(() => new LessonCellTemplate { parentValues = new object[] { this }, root = this }.LoadDataTemplate());
+			lvYAYA.ItemTemplate = new DataTemplate(() => new LessonCellTemplate2 { parentValues = new object[] { this }, root = this }.LoadDataTemplate());
         }
         
-        async void TOCCollectionView_SelectionChanged(object sender, SelectionChangedEventArgs e)
-        {
+		async void TOCCollectionView_SelectionChanged(object sender, SelectionChangedEventArgs e)
+		{
 
-            var selectedToc = e.CurrentSelection.FirstOrDefault() as ContentsData;
+			var selectedToc = e.CurrentSelection.FirstOrDefault() as ContentsData;
 
-            if (selectedToc == null)
-            {
-                return;
-            }
+			if (selectedToc == null)
+			{
+				return;
+			}
 
-            // Navigate to the lesson page
-            await Navigation.PushAsync(new LessonPage(selectedToc));
+			// Navigate to the lesson page
+			await Navigation.PushAsync(new LessonPage(selectedToc));
 
-    // Important! Deselect the previously selected item        
-        ((CollectionView)sender).SelectedItem = null;
-    }
+	// Important! Deselect the previously selected item        
+		((CollectionView)sender).SelectedItem = null;
+	}
         
 
-        /// <summary>
-        /// Runs when a teacher picks a manual entry. Requires registration first, then opens the
-        /// lesson if paid, otherwise sends the user to sign in or payment.
-        /// </summary>
-        private async void lvQuaterOne_ItemSelected(object sender, SelectedItemChangedEventArgs e)
-        {
-            // IsBusy guards against a second tap starting another navigation while the first is
-            // still awaited.
-            if (this.IsBusy == true)
-            {
-                return;
-            }
+		/// <summary>
+		/// Runs when a teacher picks a manual entry. Requires registration first, then opens the
+		/// lesson if paid, otherwise sends the user to sign in or payment.
+		/// </summary>
+		private async void lvQuaterOne_ItemSelected(object sender, SelectedItemChangedEventArgs e)
+		{
+			// IsBusy guards against a second tap starting another navigation while the first is
+			// still awaited.
+			if (this.IsBusy == true)
+			{
+				return;
+			}
 
-            try
-            {
+			try
+			{
 
-                if (this.IsBusy == false)
-                    this.IsBusy = true;
+				if (this.IsBusy == false)
+					this.IsBusy = true;
 
-                // Registration is checked before the selection is read, so an unregistered user is
-                // redirected even on a null selection.
-                if (!_preferenceService.IsRegistered())
-                {
+				// Registration is checked before the selection is read, so an unregistered user is
+				// redirected even on a null selection.
+				if (!_preferenceService.IsRegistered())
+				{
                     await Shell.Current.GoToAsync("/registration");
-                    return;
-                }
-                var content = e.SelectedItem as ContentsData;
-                if (content == null)
-                {
-                    return;
-                }
-                else
-                {
-                    content.Caller = "t";
+					return;
+				}
+				var content = e.SelectedItem as ContentsData;
+				if (content == null)
+				{
+					return;
+				}
+				else
+				{
+					content.Caller = "t";
 
-                    // The second argument true marks the teacher edition, as opposed to the
-                    // student one.
-                    if (_preferenceService.IsPaid(content.Languages, true) == true)
-                    {
-                        await Navigation.PushAsync(new LessonPage2(content));
-                        ((ListView)sender).SelectedItem = null;
-                        // Saves the manual for offline use only once; download flags are set only
-                        // when the save wrote at least one row.
-                        if(_preferenceService.IsDownloaded(content.Languages, true) == false)
-                        {
-                            var contents = vm.ManualContents;
-                            if (contents != null && await App.Database.Save(contents, content.Languages, content.CYear) > 0)
-                            {
-                                _preferenceService.SetDownload(content.Languages, true);
-                                _preferenceService.SetDownload(content.Languages);
-                            }
-                        }
-                    }
-                    else
-                    {
+					// The second argument true marks the teacher edition, as opposed to the
+					// student one.
+					if (_preferenceService.IsPaid(content.Languages, true) == true)
+					{
+						await Navigation.PushAsync(new LessonPage2(content));
+						((ListView)sender).SelectedItem = null;
+						// Saves the manual for offline use only once; download flags are set only
+						// when the save wrote at least one row.
+						if(_preferenceService.IsDownloaded(content.Languages, true) == false)
+						{
+							var contents = vm.ManualContents;
+							if (contents != null && await App.Database.Save(contents, content.Languages, content.CYear) > 0)
+							{
+								_preferenceService.SetDownload(content.Languages, true);
+								_preferenceService.SetDownload(content.Languages);
+							}
+						}
+					}
+					else
+					{
 
-                        var toc = _preferenceService.GetEmail();
-                        if (string.IsNullOrWhiteSpace(toc))
-                        {
-                            await Shell.Current.GoToAsync("//LoginPage");
-                        }
-                        else
-                        {
-                            // Payment is offered only when the manual is marked ready for sale and
-                            // the device has internet access.
-                            if (content.TReadyfS)
-                            {
-                                if (Connectivity.NetworkAccess == NetworkAccess.Internet)
-                                {
-                                    PaystackModel pm = new PaystackModel();
-                                    content.Category = "t";
-                                    decimal price = content.PriceTeacher;
-                                    pm.email = toc;
-                                    pm.amount = price;
-                                    await Application.Current.MainPage.Navigation.PushAsync(new PaymentPage(content, pm));
-                                }
-                                else
-                                {
-                                    await Application.Current.MainPage.DisplayAlert("Error!", "No internet connection!, internet required to make purchase!", "OK");
-                                }
-                            }
-                            else
-                            {
-                                await Application.Current.MainPage.DisplayAlert("Info!", $"Sorry, {content.LanguageLabel} teacher's manual not ready for sales!", "OK");
-                            }
-                        }
-                        ((ListView)sender).SelectedItem = null;
-                    }
-                }
-            }
-            finally
-            {
-                // Cleared in finally so an early return or an exception never leaves the page
-                // stuck busy.
-                this.IsBusy = false;
-            }
-        }
-
+						var toc = _preferenceService.GetEmail();
+						if (string.IsNullOrWhiteSpace(toc))
+						{
+							await Shell.Current.GoToAsync("//LoginPage");
+						}
+						else
+						{
+							// Payment is offered only when the manual is marked ready for sale and
+							// the device has internet access.
+							if (content.TReadyfS)
+							{
+								if (Connectivity.NetworkAccess == NetworkAccess.Internet)
+								{
+									PaystackModel pm = new PaystackModel();
+									content.Category = "t";
+									decimal price = content.PriceTeacher;
+									pm.email = toc;
+									pm.amount = price;
+									await Application.Current.MainPage.Navigation.PushAsync(new PaymentPage(content, pm));
+								}
+								else
+								{
+									await Application.Current.MainPage.DisplayAlert("Error!", "No internet connection!, internet required to make purchase!", "OK");
+								}
+							}
+							else
+							{
+								await Application.Current.MainPage.DisplayAlert("Info!", $"Sorry, {content.LanguageLabel} teacher's manual not ready for sales!", "OK");
+							}
+						}
+						((ListView)sender).SelectedItem = null;
+					}
+				}
+			}
+			finally
+			{
+				// Cleared in finally so an early return or an exception never leaves the page
+				// stuck busy.
+				this.IsBusy = false;
+			}
+		}
 
         /// <summary>
         /// Looks in the page's own resources first, then falls back to the application's. The
@@ -777,5 +776,5 @@ namespace VALTETIA.Mobile.Views
                 return null;
             }
         }
-    }
+	}
 }
