@@ -250,8 +250,9 @@ namespace VALTETIA.Host
 
         void Render()
         {
+            // A page shown for the first time gets Appearing; what that starts may show another.
             var page = CurrentPage();
-            if (page != shown)
+            for (var tries = 0; tries < 3 && page != shown; tries++)
             {
                 shown?.SendDisappearing();
                 shown = page;
@@ -259,9 +260,6 @@ namespace VALTETIA.Host
                 page.SendAppearing();
                 loop.Pump(TimeSpan.FromMilliseconds(400), TimeSpan.FromSeconds(15));
                 page = CurrentPage();
-                shown = page;
-                page.IsPlatformEnabled = true;
-                page.SendAppearing();
             }
             targets.Clear();
             // The flyout's menu items (Logout) can be tapped from any page.
