@@ -86,8 +86,13 @@ namespace VALTETIA.Host
         /// <summary>Waits for work of the app's own on the main thread, running what it posts meanwhile.</summary>
         public T Wait<T>(System.Threading.Tasks.Task<T> task)
         {
+            var until = DateTime.UtcNow.AddSeconds(30);
             while (!task.IsCompleted)
+            {
+                if (DateTime.UtcNow > until)
+                    throw new TimeoutException("The app's work did not finish");
                 loop.Pump(TimeSpan.FromMilliseconds(20), TimeSpan.FromMilliseconds(100));
+            }
             return task.GetAwaiter().GetResult();
         }
 
