@@ -67,11 +67,7 @@ namespace VALTETIA.Mobile.Tests
             Assert.Equal("no", cookies.GetLastPurchaseResponse());
             phone.Run("back");
             // The payment went through, but the app never heard of it.
-            using var http = new HttpClient();
-            phone.Wait(http.PostAsync(Server.BaseUri + "/Payment/recordtransaction", JsonContent.Create(new SharedLibrary.Data.PaymentData
-            {
-                PaymentRef = reference, Amount = 500, Currency = "NGN", Language = "ENG", CYear = "2025-2026", OwnerEmail = "reader@mail.example", Descrip = "MAN", Category = "s"
-            }))).EnsureSuccessStatusCode();
+            RecordOnServer(phone, reference, "reader@mail.example");
 
             var screen = phone.Run("tap 1:https");
 

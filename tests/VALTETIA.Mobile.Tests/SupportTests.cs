@@ -20,12 +20,6 @@ namespace VALTETIA.Mobile.Tests
             return phone.Run("tap Resolve Payment");
         }
 
-        void RecordOnServer(VALTETIA.Host.Phone phone, string reference, string email) =>
-            phone.Wait(new HttpClient().PostAsync(Server.BaseUri + "/Payment/recordtransaction", JsonContent.Create(new PaymentData
-            {
-                PaymentRef = reference, Amount = 500, Currency = "NGN", Language = "ENG", CYear = "2025-2026", OwnerEmail = email, Descrip = "MAN", Category = "s"
-            }))).EnsureSuccessStatusCode();
-
         [Fact]
         public void SupportOpensTheContacts()
         {
