@@ -43,16 +43,27 @@ namespace VALTETIA.Host
             Device.SetIdiom(TargetIdiom.Phone);
             DependencyService.RegisterSingleton<ISystemResourcesProvider>(platform);
             var phone = new Phone(loop);
+            loop.WaitingOnUser = () => phone.alerts.Count > 0;
             MessagingCenter.Subscribe<Page, AlertArguments>(phone, Page.AlertSignalName, (page, args) => phone.Raise(args, $"ALERT {args.Title}: {args.Message} [{string.Join(", ", new[] { args.Accept, args.Cancel }.Where(b => b != null))}]"));
             MessagingCenter.Subscribe<Page, ActionSheetArguments>(phone, Page.ActionSheetSignalName, (page, args) => phone.Raise(args, $"ACTIONSHEET {args.Title} [{string.Join(", ", new[] { args.Cancel, args.Destruction }.Concat(args.Buttons ?? Enumerable.Empty<string>()).Where(b => b != null))}]"));
             phone.Capture(() =>
             {
                 phone.App = new VALTETIA.Mobile.App();
+                // As on a phone, an animated push or pop finishes after the call that asked for it.
+                foreach (var section in phone.Shell.Items.SelectMany(i => i.Items))
+                    ((IShellSectionController)section).NavigationRequested += (sender, args) => args.Task = args.Animated ? phone.NextTurn() : null;
                 phone.App.MainPage.IsPlatformEnabled = true;
                 phone.App.SendStart();
                 phone.App.MainPage.SendAppearing();
             });
             return phone;
+        }
+
+        System.Threading.Tasks.Task<bool> NextTurn()
+        {
+            var done = new System.Threading.Tasks.TaskCompletionSource<bool>();
+            loop.Post(_ => done.SetResult(true), null);
+            return done.Task;
         }
 
         void Raise(object args, string text)

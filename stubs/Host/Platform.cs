@@ -20,10 +20,18 @@ namespace VALTETIA.Host
     public sealed class MainLoop : SynchronizationContext
     {
         readonly BlockingCollection<Action> queue = new BlockingCollection<Action>();
+        int operations;
 
         public MainLoop() => HttpWatch.Watch();
         public Thread Thread { get; } = Thread.CurrentThread;
         public Action<Exception> Crashed { get; set; } = ex => Console.Error.WriteLine("CRASH " + ex);
+        /// <summary>True while the app shows an alert or sheet and waits for the user's answer.</summary>
+        public Func<bool> WaitingOnUser { get; set; } = () => false;
+
+        // An async void method of the app (an event handler, a command) started on this thread
+        // counts as work under way until it returns, whatever it awaits meanwhile.
+        public override void OperationStarted() => Interlocked.Increment(ref operations);
+        public override void OperationCompleted() => Interlocked.Decrement(ref operations);
 
         public override void Post(SendOrPostCallback d, object state) => queue.Add(() => d(state));
 
@@ -40,8 +48,9 @@ namespace VALTETIA.Host
         }
 
         /// <summary>
-        /// Runs posted work until none has come for <paramref name="idle"/> and no request to a
-        /// server is under way, or <paramref name="most"/> has passed.
+        /// Runs posted work until none has come for <paramref name="idle"/>, no request to a
+        /// server is under way and no handler of the app is still running unless it waits for the
+        /// user, or <paramref name="most"/> has passed.
         /// </summary>
         public void Pump(TimeSpan idle, TimeSpan most)
         {
@@ -53,7 +62,7 @@ namespace VALTETIA.Host
                     try { work(); }
                     catch (Exception ex) { Crashed(ex); }
                 }
-                else if (HttpWatch.InFlight == 0)
+                else if (HttpWatch.InFlight == 0 && (Volatile.Read(ref operations) == 0 || WaitingOnUser()))
                     return;
             }
         }
