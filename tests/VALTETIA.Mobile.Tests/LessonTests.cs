@@ -45,6 +45,20 @@ namespace VALTETIA.Mobile.Tests
         }
 
         [Fact]
+        public void ALessonChosenBeforeRegisteringOpensPaymentWhenChosenAgain()
+        {
+            var phone = StartPhone();
+            Run(phone, "go toc");
+            Assert.Contains("== RegistrationPage", Run(phone, "tap Faith"));
+            var cookies = Xamarin.Forms.DependencyService.Get<UserCookie>();
+            cookies.SetRegistration();
+            cookies.SetEmail("reader@mail.example");
+            Run(phone, "back");
+
+            Assert.Contains("MASENG2025-2026", Run(phone, "tap Faith"));
+        }
+
+        [Fact]
         public void TheTeachersEditionIsBehindItsOwnPurchase()
         {
             var phone = PhoneWithEnglishStudentManualBought();

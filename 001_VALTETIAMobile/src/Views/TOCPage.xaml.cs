@@ -251,6 +251,9 @@ namespace VALTETIA.Mobile.Views
             }
             finally
             {
+                // Every exit clears the selection, so the same row can be chosen again; IsBusy
+                // still holds off the selection change that this raises.
+                ((ListView)sender).SelectedItem = null;
                 IsBusy = false;
             }
 
