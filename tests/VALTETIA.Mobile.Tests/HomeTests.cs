@@ -93,6 +93,8 @@ namespace VALTETIA.Mobile.Tests
         [Fact]
         public void YouthLessonsAreListedAndOpenOnlyOnceBought()
         {
+            StartRegisteredPhone();
+            // The next start registers this device with the server, now that an e-mail is saved.
             var phone = StartPhone();
             phone.Run("go home");
 
@@ -102,6 +104,24 @@ namespace VALTETIA.Mobile.Tests
             Assert.Contains("ROW 1: Faith (youth) | LESSON 1 | 2025-09-01", youth);
             Assert.Contains("AVATAR 2:2", youth);
             Assert.Contains("ALERT Information: Not Purchased English YOUTH [VALTETIA TEACHER'S GUIDE]", phone.Run("swipe Hope (youth) 2"));
+            phone.Run("answer OK");
+            phone.Run("back");
+
+            // The app sells no youth manual; a youth payment is settled through Support.
+            var reference = GlobalModule.GenerateRef(GlobalModule.VALTETIACategory.A) + "YASFRA2025-2026";
+            RecordOnServer(phone, reference, "reader@mail.example", "YS", "FRA");
+            phone.Run("go Support");
+            phone.Run("tap Resolve");
+            phone.Run("type Enter payment transaction ref " + reference);
+            Assert.Contains("ALERT Success", phone.Run("tap Resolve Payment"));
+            phone.Run("answer OK");
+            phone.Run("go toc");
+            phone.Run("pick Table of Contents French - Table des matières");
+            phone.Run("go home");
+
+            youth = phone.Run("tap YOUTH");
+            Assert.Contains("French - JEUNES ET JEUNES ADULTES", youth);
+            Assert.Contains("== LessonPageYouth", phone.Run("swipe Foi (youth) 1"));
         }
     }
 }

@@ -78,11 +78,11 @@ namespace VALTETIA.Mobile.Tests
             return phone;
         }
 
-        /// <summary>Records an English student-manual payment on the server, as a completed payment is.</summary>
-        protected void RecordOnServer(Phone phone, string reference, string email) =>
+        /// <summary>Records a payment on the server, as a completed payment is; by default for the English student manual.</summary>
+        protected void RecordOnServer(Phone phone, string reference, string email, string category = "s", string language = "ENG") =>
             phone.Wait(new HttpClient().PostAsync(Server.BaseUri + "/Payment/recordtransaction", System.Net.Http.Json.JsonContent.Create(new SharedLibrary.Data.PaymentData
             {
-                PaymentRef = reference, Amount = 500, Currency = "NGN", Language = "ENG", CYear = "2025-2026", OwnerEmail = email, Descrip = "MAN", Category = "s"
+                PaymentRef = reference, Amount = 500, Currency = "NGN", Language = language, CYear = "2025-2026", OwnerEmail = email, Descrip = "MAN", Category = category
             }))).EnsureSuccessStatusCode();
 
         /// <summary>The billing service reports the payment on the page shown as made; only a test can.</summary>

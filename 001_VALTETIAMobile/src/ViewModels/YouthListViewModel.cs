@@ -11,13 +11,12 @@ using Xamarin.Forms;
 namespace VALTETIA.Mobile.ViewModels
 {
     /// <summary>
-    /// The youth manual's lessons ("Y" rated) of the app language from the cached catalogue, all of
-    /// them and by quarter; a lesson opens for a student or a leader once the youth manual of its
+    /// The youth manual's lessons ("Y" rated) of the cached catalogue's language, all of them and by
+    /// quarter; a lesson opens for a student or a leader once the youth manual of its
     /// language and year is bought ("YS" or "YT" payments).
     /// </summary>
     public partial class YouthListViewModel : BaseViewModel
     {
-        private readonly UserCookie _cookies = DependencyService.Get<UserCookie>();
         private LanguagesData languageData;
 
         public ObservableCollection<ContentsData> Lessons { get; } = new ObservableCollection<ContentsData>();
@@ -33,11 +32,18 @@ namespace VALTETIA.Mobile.ViewModels
 
         private async Task LoadLessons()
         {
-            languageData = await GlobalModule.ReadTOCFromCache(_cookies.GetAppLanguage());
+            // Reading the cache loads the catalogue, which holds the lessons of the language the
+            // table of contents showed last; its Q1 quarter names that language.
+            var languages = await GlobalModule.ReadTOCFromCache();
+            if (languages is null)
+                return;
+            var contents = GlobalModule._valtetiaMultipleContentData;
+            var language = contents.QuartersList.FirstOrDefault(q => q.Code == "Q1")?.Languages;
+            languageData = languages.FirstOrDefault(l => l.Code == language);
             if (languageData is null)
                 return;
             Title = languageData.Descrip + " - " + languageData.YAYA;
-            foreach (var lesson in GlobalModule._valtetiaMultipleContentData.ContentsList.Where(c => c.Rating == "Y" && c.Languages == languageData.Code))
+            foreach (var lesson in contents.ContentsList.Where(c => c.Rating == "Y"))
             {
                 lesson.LanguageLabel = languageData.Descrip;
                 Lessons.Add(lesson);
