@@ -74,6 +74,11 @@ namespace VALTETIA.Mobile.Tests
             foreach (var text in new[] { "OPENING PRAYER", "LESSON AIM", "Hope: lesson aim", "TEACHING OBJECTIVES", "CLASS ACTIVITY 1", "EVALUATION", "CLOSING PRAYER", "TODAY'S LESSON" })
                 Assert.Contains("LABEL " + text, lesson);
             Assert.DoesNotContain("Hope outline three", lesson);
+            Assert.Contains("LABEL The Church's one foundation is Jesus Christ her Lord.", Run(phone, "tap Hymn"));
+            Run(phone, "back");
+            Assert.Contains("LABEL Teachers, prepare each lesson a week ahead.", Run(phone, "tap Preface"));
+            Run(phone, "back");
+            Assert.Contains("LABEL Pray before each class and keep a diary.", Run(phone, "tap Teacher"));
         }
 
         [Fact]
@@ -89,22 +94,6 @@ namespace VALTETIA.Mobile.Tests
             Run(phone, "tap A-");
             Assert.Equal((22, 12, 80), (lesson.FontSizeHeadings, lesson.FontSizeBody, lesson.IconSize));
             Assert.DoesNotContain("BUTTON A-", Run(phone, "show"));
-        }
-
-        [Fact]
-        public void ALessonOpensTheHymnAndTheTeachersPrefaceAndNotes()
-        {
-            var phone = PhoneWithEnglishStudentManualBought();
-            Run(phone, "tap Faith");
-
-            Assert.Contains("LABEL The Church's one foundation is Jesus Christ her Lord.", Run(phone, "tap Hymn"));
-            Run(phone, "back");
-            var viewModel = (ViewModels.LessonPageViewModel)phone.CurrentPage().BindingContext;
-            viewModel.ShowPrefacePageCommand.Execute(null);
-            Assert.Contains("LABEL Teachers, prepare each lesson a week ahead.", Run(phone, "show"));
-            Run(phone, "back");
-            viewModel.ShowTeachersInfoPageCommand.Execute(null);
-            Assert.Contains("LABEL Pray before each class and keep a diary.", Run(phone, "show"));
         }
 
         [Fact]

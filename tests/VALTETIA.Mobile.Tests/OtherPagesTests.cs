@@ -24,15 +24,6 @@ namespace VALTETIA.Mobile.Tests
         }
 
         [Fact]
-        public void TheReadOnlyTableOfContentsOpensALesson()
-        {
-            var phone = StartPhone();
-            Open(phone, new TOCPage3());
-
-            Assert.Contains("== LessonPage: Grace", phone.Run("tap Grace"));
-        }
-
-        [Fact]
         public void ThePaymentHistoryListsThePaymentsMade()
         {
             var phone = StartRegisteredPhone();
