@@ -20,9 +20,27 @@ namespace VALTETIA.Host
     public sealed class MainLoop : SynchronizationContext
     {
         readonly BlockingCollection<Action> queue = new BlockingCollection<Action>();
-        int operations;
+        int operations, working;
 
-        public MainLoop() => HttpWatch.Watch();
+        // Work that the app's code hands on to other threads (the thread pool, its awaits'
+        // continuations, timers) carries the loop in its execution context; another thread counts
+        // as working for the app while it runs such work.
+        static readonly AsyncLocal<MainLoop> owner = new AsyncLocal<MainLoop>(change =>
+        {
+            if (!change.ThreadContextChanged)
+                return;
+            if (change.PreviousValue is MainLoop left && Thread.CurrentThread != left.Thread)
+                Interlocked.Decrement(ref left.working);
+            if (change.CurrentValue is MainLoop entered && Thread.CurrentThread != entered.Thread)
+                Interlocked.Increment(ref entered.working);
+        });
+
+        public MainLoop()
+        {
+            HttpWatch.Watch();
+            owner.Value = this;
+        }
+
         public Thread Thread { get; } = Thread.CurrentThread;
         public Action<Exception> Crashed { get; set; } = ex => Console.Error.WriteLine("CRASH " + ex);
         /// <summary>True while the app shows an alert or sheet and waits for the user's answer.</summary>
@@ -49,8 +67,9 @@ namespace VALTETIA.Host
 
         /// <summary>
         /// Runs posted work until none has come for <paramref name="idle"/>, no request to a
-        /// server is under way and no handler of the app is still running unless it waits for the
-        /// user, or <paramref name="most"/> has passed.
+        /// server is under way, no other thread works for the app, no work waits for a thread, and
+        /// no handler of the app is still running unless it waits for the user, or
+        /// <paramref name="most"/> has passed.
         /// </summary>
         public void Pump(TimeSpan idle, TimeSpan most)
         {
@@ -62,7 +81,8 @@ namespace VALTETIA.Host
                     try { work(); }
                     catch (Exception ex) { Crashed(ex); }
                 }
-                else if (HttpWatch.InFlight == 0 && (Volatile.Read(ref operations) == 0 || WaitingOnUser()))
+                else if (HttpWatch.InFlight == 0 && Volatile.Read(ref working) == 0 && ThreadPool.PendingWorkItemCount == 0
+                    && (Volatile.Read(ref operations) == 0 || WaitingOnUser()))
                     return;
             }
         }
