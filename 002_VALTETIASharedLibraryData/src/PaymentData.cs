@@ -14,13 +14,9 @@ namespace VALTETIA.SharedLibrary.Data
         public string Currency { get; set; }
         public string Language { get; set; }
         public string CYear { get; set; }
-        /// <summary>
-        /// These date parts have private setters and nothing here assigns them, so they keep their
-        /// defaults of 0, null and 0 unless a serializer sets private members.
-        /// </summary>
-        public int PaymentYear { get; private set; }
-        public string PaymentMonth { get; private set; }
-        public int PaymentDay { get; private set; }
+        public int PaymentYear { get; set; }
+        public string PaymentMonth { get; set; }
+        public int PaymentDay { get; set; }
         public DateTime DateCreated { get; set; }
         public string OwnerEmail { get; set; }
         public string Descrip { get; set; }
@@ -55,12 +51,8 @@ namespace VALTETIA.SharedLibrary.Data
                 }
             }
         }
-        /// <summary>
-        /// The name parts have getters only, so they stay null here and Fullname becomes a single
-        /// space.
-        /// </summary>
-        public string Firstname { get; }
-        public string Lastname { get; }
+        public string Firstname { get; set; }
+        public string Lastname { get; set; }
         /// <summary>
         /// With null parts, interpolation gives " "; with "Ada" and "Obi" it gives "Ada Obi".
         /// </summary>
