@@ -65,6 +65,21 @@ namespace VALTETIA.Mobile.Tests
         }
 
         [Fact]
+        public void ALoginThatCannotReachTheServerSaysSomethingWentWrong()
+        {
+            var phone = StartPhone();
+            phone.Run("tap Logout");
+            var listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            listener.Start();
+            var nobody = $"http://127.0.0.1:{((System.Net.IPEndPoint)listener.LocalEndpoint).Port}";
+            listener.Stop();
+            typeof(ViewModels.LoginViewModel).GetField("_endPointService", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .SetValue(phone.CurrentPage().BindingContext, Refit.RestService.For<Services.IEndPointService>(nobody));
+
+            Assert.Contains("ALERT Error: Oops something went wrong", LogIn(phone, "ada@mail.example", "longsecret"));
+        }
+
+        [Fact]
         public void AfterLogoutTheNextLoginAsksTheServerAgain()
         {
             var phone = StartPhone();

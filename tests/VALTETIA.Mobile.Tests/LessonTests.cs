@@ -45,6 +45,18 @@ namespace VALTETIA.Mobile.Tests
         }
 
         [Fact]
+        public void TwoFirstReadsAtOnceBothFindTheirTables()
+        {
+            var phone = StartPhone();
+
+            var payments = App.Database.GetPayment();
+            var contents = App.Database.GetContents("English", "2025-2026");
+
+            Assert.Empty(phone.Wait(payments));
+            Assert.Empty(phone.Wait(contents));
+        }
+
+        [Fact]
         public void ALessonChosenBeforeRegisteringOpensPaymentWhenChosenAgain()
         {
             var phone = StartPhone();

@@ -16,6 +16,7 @@ namespace VALTETIA.Mobile.Tests
             var parts = GlobalModule.UnscramblePaymentRef(reference);
 
             Assert.Equal("MATFRA2025-2026", parts.reference);
+            Assert.Equal(("M", "A"), (parts.serviceCenterCode, parts.grade));
             Assert.Equal("FRA", parts.language);
             Assert.Equal("2025-2026", parts.seriesAndSchoolYear);
             Assert.Equal("French", parts.lanDescrip);

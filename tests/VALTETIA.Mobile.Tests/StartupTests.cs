@@ -21,5 +21,21 @@ namespace VALTETIA.Mobile.Tests
             Assert.Contains("ROW 3: French", screen);
             Assert.DoesNotContain("ROW 4", screen);
         }
+
+        [Fact]
+        public void TheCarouselPagesOnlyWhileItIsShown()
+        {
+            var phone = StartPhone();
+            var carousel = (Xamarin.Forms.CarouselView)typeof(Views.ManualCarouselHomePage).GetField("MainCarouselView", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(phone.CurrentPage());
+            var sixSeconds = new System.Func<bool>(() => phone.Wait(System.Threading.Tasks.Task.Delay(6000).ContinueWith(_ => true)));
+            phone.Run("go home");
+            var position = carousel.Position;
+
+            sixSeconds();
+            Assert.Equal(position, carousel.Position);
+            phone.Run("go carousel");
+            sixSeconds();
+            Assert.NotEqual(position, carousel.Position);
+        }
     }
 }

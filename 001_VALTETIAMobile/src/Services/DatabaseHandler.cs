@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 using VALTETIA.Mobile.Tables;
 using VALTETIA.SharedLibrary.Data;
@@ -21,21 +22,35 @@ namespace VALTETIA.Mobile.Services
         /// </summary>
         private static SQLiteAsyncConnection db;
 
+        /// <summary>
+        /// Lets one caller at a time open the database, so a concurrent first call waits until
+        /// both tables exist.
+        /// </summary>
+        private static readonly SemaphoreSlim initLock = new SemaphoreSlim(1, 1);
+
         private async Task InitAsync()
         {
-            // Only the first call opens the database; later calls return here.
-            if (db is not null)
-                return;
-
-            db = new SQLiteAsyncConnection(Path.Combine(FileSystem.AppDataDirectory, "UserDB.db"));
-
-            if (db.GetConnection().GetTableInfo(nameof(Payment)).Count <= 0)
+            await initLock.WaitAsync();
+            try
             {
-                // The Payment table is created only when it has no columns yet.
-                await db.CreateTableAsync<Payment>();
-            }
+                // Only the first call opens the database; later calls return here.
+                if (db is not null)
+                    return;
 
-            await db.CreateTableAsync<ContentsData>();
+                db = new SQLiteAsyncConnection(Path.Combine(FileSystem.AppDataDirectory, "UserDB.db"));
+
+                if (db.GetConnection().GetTableInfo(nameof(Payment)).Count <= 0)
+                {
+                    // The Payment table is created only when it has no columns yet.
+                    await db.CreateTableAsync<Payment>();
+                }
+
+                await db.CreateTableAsync<ContentsData>();
+            }
+            finally
+            {
+                initLock.Release();
+            }
         }
 
         private static async Task<bool> TableExistsAsync(string tableName)
@@ -92,12 +107,18 @@ namespace VALTETIA.Mobile.Services
             try
             {
                 // Clears rows for this language and year before inserting, so saving again
-                // replaces them instead of adding duplicates.
-                await db.Table<ContentsData>().DeleteAsync(c => c.Languages == languageCode && c.CYear == CYear);
-                db.GetConnection().GetTableInfo(nameof(ContentsData));
+                // replaces them instead of adding duplicates. Both run in one transaction, so a
+                // failed insert keeps the old rows.
+                var count = 0;
+                await db.RunInTransactionAsync(connection =>
+                {
+                    connection.Table<ContentsData>().Delete(c => c.Languages == languageCode && c.CYear == CYear);
+                    connection.GetTableInfo(nameof(ContentsData));
 
-                await db.CreateTableAsync<ContentsData>();
-                return await db.InsertAllAsync(contents, true);
+                    connection.CreateTable<ContentsData>();
+                    count = connection.InsertAll(contents, false);
+                });
+                return count;
             }
             catch (Exception e)
             {

@@ -449,17 +449,17 @@ namespace VALTETIA.Mobile.Services
         {
             // Characters 37 to 51 of the reference (after the 37 that GenerateRef writes) are taken
             // as one 15-character block, the purchase key, so input shorter than 52 characters
-            // throws ArgumentOutOfRangeException. Both the service-center code and the grade are
-            // read from the block's first character.
+            // throws ArgumentOutOfRangeException. The service-center code is the block's first
+            // character and the grade its second.
             var strRef = paymentRef.Substring(37, 15);
             var scCode = strRef.Substring(0, 1);
             var lang = strRef.Substring(3, 3);
-            var grade = strRef.Substring(0, 1);
+            var grade = strRef.Substring(1, 1);
             var series = strRef.Substring(6, 9);
             var _valtetiaMultipleContentData = Barrel.Current.Get<MultipleContentsData>(CachedAccessories);
-            // Throws NullReferenceException when no language in the cache has this code. The cache
-            // is read without checking expiry.
-            var langDescrip = _valtetiaMultipleContentData.LanguageDataList.FirstOrDefault(a => a.Code == lang).Descrip;
+            // The description is null when the cache is missing or no language in it has this
+            // code. The cache is read without checking expiry.
+            var langDescrip = _valtetiaMultipleContentData?.LanguageDataList?.FirstOrDefault(a => a.Code == lang)?.Descrip;
 
             return (scCode, lang, grade, series, strRef, langDescrip);
         }

@@ -34,10 +34,11 @@ public class LoginViewModel : BaseViewModel
 
     async void OnLoginClicked(object obj)
     {
-        // When already logged in, the current Email is saved as it stands, even if it is empty.
+        // When already logged in, a typed Email is saved; an empty one keeps the saved Email.
         if(_cookiesService.IsLoggedIn())
         {
-            _cookiesService.SetEmail(this.Email);
+            if (!string.IsNullOrWhiteSpace(this.Email))
+                _cookiesService.SetEmail(this.Email);
             await Shell.Current.GoToAsync("//toc");
             return;
         }
@@ -49,14 +50,15 @@ public class LoginViewModel : BaseViewModel
         // The request is built from the Email and Password properties, which hold the same values
         // as the lowercase fields.
         LoginModel login = new LoginModel { Email = this.Email, Password = this.Password };
+        // A second tap while a request is running sends no other login.
+        if (this.IsBusy)
+            return;
         try
         {
             if(!this.IsBusy)
             {
                 this.IsBusy = true;
             }
-            // This call is not guarded by IsBusy, so a second tap while a request is running sends
-            // another login.
             Response resp = await _endPointService.Login(login);
             // Success requires both the status text "Success" and an Id of 0. An Id of -1 means a
             // wrong password and -2 an unknown email; any other result shows the generic error.

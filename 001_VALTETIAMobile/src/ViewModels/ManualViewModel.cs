@@ -261,8 +261,8 @@ public partial class ManualViewModel : BaseViewModel
     }
 
     /// <summary>
-    /// async void because the CurrentItem setter starts it; exceptions are not caught here, only
-    /// IsBusy is reset in finally. A card's own pay button passes that card.
+    /// async void because the CurrentItem setter starts it; exceptions are caught and reported
+    /// here, and IsBusy is reset in finally. A card's own pay button passes that card.
     /// </summary>
     [RelayCommand]
     private async void ShowPaymentPage(LanguagesData card = null)
@@ -274,6 +274,13 @@ public partial class ManualViewModel : BaseViewModel
         {
             if (!IsBusy)
                 IsBusy = true;
+
+            var cartsItem = card ?? CurrentItem;
+
+            if (cartsItem is null)
+            {
+                return;
+            }
 
             if (string.IsNullOrWhiteSpace(calenderYear))
             {
@@ -287,13 +294,6 @@ public partial class ManualViewModel : BaseViewModel
             {
                 await Shell.Current.GoToAsync("registration");
                 Shell.Current.FlyoutIsPresented = false;
-                return;
-            }
-
-            var cartsItem = card ?? CurrentItem;
-
-            if (cartsItem is null)
-            {
                 return;
             }
 
@@ -408,6 +408,11 @@ public partial class ManualViewModel : BaseViewModel
                 await Application.Current.MainPage.DisplayAlert(AppResource.INFORMATION, cartsItem.Descrip + " " + AppResource.NOT_AVAILABLE, "OK");
             }
 
+        }
+        catch (Exception ex)
+        {
+            Microsoft.AppCenter.Crashes.Crashes.TrackError(ex, new Dictionary<string, string> { { "ShowPaymentPage", "ManualViewModel.cs" } });
+            await Application.Current.MainPage.DisplayAlert(AppResource.ERROR, AppResource.WENT_WRONG, "OK");
         }
         finally
         {

@@ -69,9 +69,19 @@ namespace VALTETIA.Mobile.ViewModels
 
 
 
-                // No busy guard, validation or exception handling here: a failed request escapes
-                // this async void handler unhandled.
-                var res = await _endPointService.Register(registration);
+                // No busy guard or validation here; a failed request is reported instead of
+                // escaping this async void handler.
+                Response res;
+                try
+                {
+                    res = await _endPointService.Register(registration);
+                }
+                catch (Exception ex)
+                {
+                    Microsoft.AppCenter.Crashes.Crashes.TrackError(ex, new System.Collections.Generic.Dictionary<string, string> { { "OnRegisterClicked", "RegistrationViewModel.cs" } });
+                    await Application.Current.MainPage.DisplayAlert(AppResource.ERROR, AppResource.UNABLE_TO_REG, "OK");
+                    return;
+                }
 
 
 

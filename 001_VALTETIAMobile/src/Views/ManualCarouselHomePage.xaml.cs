@@ -27,8 +27,9 @@ namespace VALTETIA.Mobile.Views
                 {
                     // Wraps past the last item back to the first: with a count of 10, position 9
                     // becomes 0.
-                    // A refresh that found nothing leaves a count of zero: the carousel then stays.
-                    if (vm.CarouselCount > 0)
+                    // A refresh that found nothing leaves a count of zero: the carousel then stays,
+                    // as it does while the page is not shown.
+                    if (shown && vm.CarouselCount > 0)
                         MainCarouselView.Position = (MainCarouselView.Position + 1) % vm.CarouselCount;
                     // Returning true keeps the timer repeating every five seconds.
                     return true;
@@ -43,10 +44,28 @@ namespace VALTETIA.Mobile.Views
                 
                 Device.StartTimer(TimeSpan.FromSeconds(5), () =>
                 {
-                    MainCarouselView.Position = (MainCarouselView.Position + 1) % defaultCarouselCount;
+                    if (shown)
+                        MainCarouselView.Position = (MainCarouselView.Position + 1) % defaultCarouselCount;
                     return true;
                 });
             }
+        }
+
+        /// <summary>
+        /// True while the page is shown; the timers page the carousel only then.
+        /// </summary>
+        bool shown;
+
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+            shown = true;
+        }
+
+        protected override void OnDisappearing()
+        {
+            base.OnDisappearing();
+            shown = false;
         }
 
         private IndicatorView manualIndicator;
