@@ -69,10 +69,7 @@ namespace VALTETIA.Mobile.Tests
         {
             var phone = StartPhone();
             phone.Run("tap Logout");
-            var listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
-            listener.Start();
-            var nobody = $"http://127.0.0.1:{((System.Net.IPEndPoint)listener.LocalEndpoint).Port}";
-            listener.Stop();
+            var nobody = ServerFixture.FreeLocalAddress();
             typeof(ViewModels.LoginViewModel).GetField("_endPointService", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
                 .SetValue(phone.CurrentPage().BindingContext, Refit.RestService.For<Services.IEndPointService>(nobody));
 

@@ -18,11 +18,7 @@ namespace VALTETIA.Mobile.Tests
 
         public ServerFixture()
         {
-            var listener = new TcpListener(System.Net.IPAddress.Loopback, 0);
-            listener.Start();
-            var port = ((System.Net.IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            BaseUri = $"http://127.0.0.1:{port}";
+            BaseUri = FreeLocalAddress();
             var configuration = new DirectoryInfo(AppContext.BaseDirectory).Parent.Name;
             var dll = Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "../../../../../stubs/Server/bin", configuration, "net10.0/VALTETIA.Server.dll"));
             var start = new ProcessStartInfo("dotnet", $"\"{dll}\"") { RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false };
@@ -40,6 +36,16 @@ namespace VALTETIA.Mobile.Tests
             }
             // GlobalModule reads the address once, so it is set before the app's code first runs.
             Environment.SetEnvironmentVariable("VALTETIA_BASE_URI", BaseUri);
+        }
+
+        /// <summary>An address on this machine where nothing listens yet.</summary>
+        public static string FreeLocalAddress()
+        {
+            var listener = new TcpListener(System.Net.IPAddress.Loopback, 0);
+            listener.Start();
+            var port = ((System.Net.IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return $"http://127.0.0.1:{port}";
         }
 
         public void Dispose()

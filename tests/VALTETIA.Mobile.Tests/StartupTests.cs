@@ -27,14 +27,14 @@ namespace VALTETIA.Mobile.Tests
         {
             var phone = StartPhone();
             var carousel = (Xamarin.Forms.CarouselView)typeof(Views.ManualCarouselHomePage).GetField("MainCarouselView", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(phone.CurrentPage());
-            var sixSeconds = new System.Func<bool>(() => phone.Wait(System.Threading.Tasks.Task.Delay(6000).ContinueWith(_ => true)));
+            void WaitSixSeconds() => phone.Wait(System.Threading.Tasks.Task.Delay(6000).ContinueWith(_ => true));
             phone.Run("go home");
             var position = carousel.Position;
 
-            sixSeconds();
+            WaitSixSeconds();
             Assert.Equal(position, carousel.Position);
             phone.Run("go carousel");
-            sixSeconds();
+            WaitSixSeconds();
             Assert.NotEqual(position, carousel.Position);
         }
     }
