@@ -37,22 +37,22 @@ namespace VALTETIA.Mobile.Views
         void CollectionView_SelectionChanged(System.Object sender, SelectionChangedEventArgs e)
         {
 
-            var Data1 = e.CurrentSelection.FirstOrDefault() as SharedLibrary.Data.LanguagesData;
+            var language = e.CurrentSelection.FirstOrDefault() as SharedLibrary.Data.LanguagesData;
 
             // Clearing SelectedItem at the end of this handler raises SelectionChanged again with
             // an empty selection; this return ends that second call.
-            if(Data1 == null)
+            if(language == null)
             { return; }
 
-            _cookies.Set(GlobalModule.AppLanguage, Data1.Code);
-            _cookies.Set(GlobalModule.Culture, Data1.Culture);
-            _cookies.Set(GlobalModule.AppLanguageDescrip, Data1.Descrip);
-            lblAppLanguage.Text = Data1.Descrip;
+            _cookies.Set(GlobalModule.AppLanguage, language.Code);
+            _cookies.Set(GlobalModule.Culture, language.Culture);
+            _cookies.Set(GlobalModule.AppLanguageDescrip, language.Descrip);
+            lblAppLanguage.Text = language.Descrip;
 
 
             // Culture must be a name GetCultureInfo recognises, or this throws. AppResource is
             // then set from the same instance, so direct AppResource lookups use the same culture.
-            LocalizationResourceManager.Current.CurrentCulture = System.Globalization.CultureInfo.GetCultureInfo(Data1.Culture);
+            LocalizationResourceManager.Current.CurrentCulture = System.Globalization.CultureInfo.GetCultureInfo(language.Culture);
             AppResource.Culture = LocalizationResourceManager.Current.CurrentCulture;
             ((CollectionView)sender).SelectedItem = null;
         }

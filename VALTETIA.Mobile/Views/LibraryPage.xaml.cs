@@ -214,12 +214,12 @@ namespace VALTETIA.Mobile.Views
             ((CollectionView)sender).SelectedItem = null;
         }
 
-        private object LoadQuarter1ItemTemplate() => new y { parentValues = new object[] { this }, root = this }.LoadDataTemplate();
+        private object LoadQuarter1ItemTemplate() => new LessonItemTemplate1 { parentValues = new object[] { this }, root = this }.LoadDataTemplate();
         private object LoadQuarter2ItemTemplate() => new LessonItemTemplate { parentValues = new object[] { this }, root = this }.LoadDataTemplate();
-        private object LoadQuarter3ItemTemplate() => new aa { parentValues = new object[] { this }, root = this }.LoadDataTemplate();
+        private object LoadQuarter3ItemTemplate() => new LessonItemTemplate3 { parentValues = new object[] { this }, root = this }.LoadDataTemplate();
         private object LoadQuarter4ItemTemplate() => new LessonItemTemplate4 { parentValues = new object[] { this }, root = this }.LoadDataTemplate();
 
-        private sealed partial class y
+        private sealed partial class LessonItemTemplate1
         {
             internal object[] parentValues;
             internal LibraryPage root;
@@ -509,7 +509,7 @@ namespace VALTETIA.Mobile.Views
         }
 
 
-        private sealed partial class aa {
+        private sealed partial class LessonItemTemplate3 {
             internal object[] parentValues;
             internal LibraryPage root;
 

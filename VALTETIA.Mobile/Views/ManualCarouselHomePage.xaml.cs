@@ -216,9 +216,9 @@ namespace VALTETIA.Mobile.Views
             };
         }
 
-        private object CreateManualItemTemplate() => new af { parentValues = new object[] { this }, root = this }.LoadDataTemplate();
+        private object CreateManualItemTemplate() => new ManualItemTemplate { parentValues = new object[] { this }, root = this }.LoadDataTemplate();
 
-        private sealed partial class af {
+        private sealed partial class ManualItemTemplate {
             internal object[] parentValues;
             internal ManualCarouselHomePage root;
 

@@ -51,10 +51,10 @@ namespace VALTETIA.Mobile.Views
             var teacherTemplates = new[]
             {
                 (DataTemplate)LoadDataTemplate(),
-                new DataTemplate(() => new bj { parentValues = new object[] { this }, root = this }.LoadDataTemplate()),
+                new DataTemplate(() => new TeacherItemTemplate { parentValues = new object[] { this }, root = this }.LoadDataTemplate()),
                 new DataTemplate(() => new LessonItemTemplate { parentValues = new object[] { this }, root = this }.LoadDataTemplate()),
                 (DataTemplate)LoadDataTemplate(),
-                new DataTemplate(() => new bj { parentValues = new object[] { this }, root = this }.LoadDataTemplate())
+                new DataTemplate(() => new TeacherItemTemplate { parentValues = new object[] { this }, root = this }.LoadDataTemplate())
             };
             for (int i = 0; i < lists.Length; i++)
                 lists[i].ItemTemplate = vm.IsStudent ? studentTemplates[i] : teacherTemplates[i];
@@ -920,7 +920,7 @@ namespace VALTETIA.Mobile.Views
             });
         }
 
-        private sealed partial class bj
+        private sealed partial class TeacherItemTemplate
         {
 
             internal object[] parentValues;

@@ -17,7 +17,7 @@ namespace VALTETIA.Mobile.Views
             lvQuaterTwo.ItemTemplate = LoadDataTemplate();
             lvQuaterThree.ItemTemplate = new DataTemplate(() => new LessonCellTemplate2 { parentValues = new object[] { this }, root = this }.LoadDataTemplate());
             lvQuaterFour.ItemTemplate = new DataTemplate(() => new LessonTemplate { parentValues = new object[] { this }, root = this }.LoadDataTemplate());
-            lvYAYA.ItemTemplate = new DataTemplate(() => new bx { parentValues = new object[] { this }, root = this }.LoadDataTemplate());
+            lvYAYA.ItemTemplate = new DataTemplate(() => new YouthLessonTemplate { parentValues = new object[] { this }, root = this }.LoadDataTemplate());
         }
 
         async void lvQuaterOne_ItemSelected(object sender, SelectedItemChangedEventArgs e)
@@ -408,67 +408,67 @@ namespace VALTETIA.Mobile.Views
             internal TOCPage3 root;
             internal object LoadDataTemplate()
             {
-                var RootFrame = new Frame();
-                RootFrame.Padding = new Thickness(6, 5, 6, 0);
+                var frame = new Frame();
+                frame.Padding = new Thickness(6, 5, 6, 0);
                 // The Style is assigned before BorderColor, so the transparent border set on the
                 // next line overrides whatever border the BaseFrame style gives.
-                RootFrame.Style = (Style)Application.Current.Resources["BaseFrame"];
-                RootFrame.BorderColor = Color.Transparent;
+                frame.Style = (Style)Application.Current.Resources["BaseFrame"];
+                frame.BorderColor = Color.Transparent;
 
                 // Column 0 holds the accent bar, column 1 the lesson label and column 2 the
                 // topic/date stack.
-                var g1 = new Grid { ColumnDefinitions = new ColumnDefinitionCollection { new ColumnDefinition { Width = GridLength.Auto }, new ColumnDefinition { Width = GridLength.Auto }, new ColumnDefinition { Width = GridLength.Auto } } };
+                var grid = new Grid { ColumnDefinitions = new ColumnDefinitionCollection { new ColumnDefinition { Width = GridLength.Auto }, new ColumnDefinition { Width = GridLength.Auto }, new ColumnDefinition { Width = GridLength.Auto } } };
 
-                var l0 = new Label();
-                l0.SetValue(Grid.ColumnProperty, 1);
-                l0.SetBinding(Label.TextProperty, new Binding { Path = "LessonLabel" });
-                l0.Style = (Style)Application.Current.Resources["LabelSmall"];
+                var lessonLabel = new Label();
+                lessonLabel.SetValue(Grid.ColumnProperty, 1);
+                lessonLabel.SetBinding(Label.TextProperty, new Binding { Path = "LessonLabel" });
+                lessonLabel.Style = (Style)Application.Current.Resources["LabelSmall"];
                 // An explicit FontSize takes precedence over the size from the LabelSmall style.
-                l0.FontSize = 12;
-                l0.Padding = new Thickness(10, 0, 0, 0);
-                l0.HorizontalOptions = LayoutOptions.Start;
-                l0.VerticalOptions = LayoutOptions.Start;
-                g1.Children.Add(l0);
+                lessonLabel.FontSize = 12;
+                lessonLabel.Padding = new Thickness(10, 0, 0, 0);
+                lessonLabel.HorizontalOptions = LayoutOptions.Start;
+                lessonLabel.VerticalOptions = LayoutOptions.Start;
+                grid.Children.Add(lessonLabel);
 
-                var l2 = new BoxView();
-                l2.SetValue(Grid.ColumnProperty, 0);
-                l2.WidthRequest = 3;
+                var marker = new BoxView();
+                marker.SetValue(Grid.ColumnProperty, 0);
+                marker.WidthRequest = 3;
 
                 // The bar is Primary in the light theme and SystemWhite in the dark theme, and it
                 // updates when the app theme changes.
-                l2.SetAppThemeColor(BoxView.BackgroundColorProperty,
+                marker.SetAppThemeColor(BoxView.BackgroundColorProperty,
                                        (Color)Application.Current.Resources["Primary"],
                                        (Color)Application.Current.Resources["SystemWhite"]);
-                g1.Children.Add(l2);
+                grid.Children.Add(marker);
 
-                var g4 = new Grid { RowDefinitions = new RowDefinitionCollection { new RowDefinition { Height = GridLength.Auto }, new RowDefinition { Height = GridLength.Auto } } };
-                g4.SetValue(Grid.ColumnProperty, 2);
+                var textGrid = new Grid { RowDefinitions = new RowDefinitionCollection { new RowDefinition { Height = GridLength.Auto }, new RowDefinition { Height = GridLength.Auto } } };
+                textGrid.SetValue(Grid.ColumnProperty, 2);
 
-                var l5 = new Label();
-                l5.SetBinding(Label.TextProperty, new Binding { Path = "Topic" });
-                l5.Style = (Style)Application.Current.Resources["LabelSmall"];
-                l5.FontSize = 13;
-                l5.FontAttributes = FontAttributes.Bold;
-                l5.VerticalOptions = LayoutOptions.Start;
-                g4.Children.Add(l5);
+                var topicLabel = new Label();
+                topicLabel.SetBinding(Label.TextProperty, new Binding { Path = "Topic" });
+                topicLabel.Style = (Style)Application.Current.Resources["LabelSmall"];
+                topicLabel.FontSize = 13;
+                topicLabel.FontAttributes = FontAttributes.Bold;
+                topicLabel.VerticalOptions = LayoutOptions.Start;
+                textGrid.Children.Add(topicLabel);
 
-                var l6 = new Label();
-                l6.SetValue(Grid.RowProperty, 1);
-                l6.SetBinding(Label.TextProperty, new Binding { Path = "lDate" });
-                l6.Style = (Style)Application.Current.Resources["LabelMicro"];
-                l6.VerticalOptions = LayoutOptions.Start;
-                g4.Children.Add(l6);
+                var dateLabel = new Label();
+                dateLabel.SetValue(Grid.RowProperty, 1);
+                dateLabel.SetBinding(Label.TextProperty, new Binding { Path = "lDate" });
+                dateLabel.Style = (Style)Application.Current.Resources["LabelMicro"];
+                dateLabel.VerticalOptions = LayoutOptions.Start;
+                textGrid.Children.Add(dateLabel);
 
-                g1.Children.Add(g4);
+                grid.Children.Add(textGrid);
 
-                RootFrame.Content = g1;
+                frame.Content = grid;
 
                 // The row is wrapped in a ViewCell so that it can serve as a ListView cell.
-                return (new ViewCell { View = RootFrame});
+                return new ViewCell { View = frame };
             }
         }
 
-        private sealed partial class bx
+        private sealed partial class YouthLessonTemplate
         {
 
             internal object[] parentValues;

@@ -554,7 +554,7 @@ namespace VALTETIA.Mobile.Views
             }
         }
 
-        private sealed class ca
+        private sealed class ManualCardTemplate
         {
             internal object[] parentValues;
             internal YouthPage root;
