@@ -42,7 +42,7 @@ public partial class LessonPageViewModel : BaseViewModel
     /// These minimums are the floors the size setters clamp to. The starting sizes of the fields
     /// below begin at these floors, so the minus button starts out hidden.
     /// </summary>
-    private int MinAvatarZ = 50;
+    private static int MinAvatarZ = 50;
     private static int MinFZH = 22;
     private static int MinFZSH = 20;
     private static int MinFZMSH = 18;
@@ -50,13 +50,13 @@ public partial class LessonPageViewModel : BaseViewModel
     private static int MinFZB2 = 14;
     private static int MinFZB3 = 16;
     private int MinFZ = 15;
-    private int MinFZDate = 11;
+    private static int MinFZDate = 11;
     private int MinIconZ = 120;
 
     /// <summary>
     /// AvatarSize starts at its minimum, so a decrease leaves it at 50.
     /// </summary>
-    private int avatarSize { get; set; } = 50;
+    private int avatarSize { get; set; } = MinAvatarZ;
 
     private int fontSizeHeadings { get; set; } = MinFZH;
     private int fontSizeSubHeadings { get; set; } = MinFZSH;
@@ -67,7 +67,7 @@ public partial class LessonPageViewModel : BaseViewModel
     /// <summary>
     /// The date size starts at 11, which equals MinFZDate.
     /// </summary>
-    private int fontSizeDate { get; set; } = 11;
+    private int fontSizeDate { get; set; } = MinFZDate;
     private int iconSize { get; set; } = 80;
 
     public LessonPageViewModel()
@@ -147,7 +147,7 @@ public partial class LessonPageViewModel : BaseViewModel
         // The third outline number and its section are shown only when Outlines is exactly 3. Any
         // other count, including 0, leaves Number3 null and IsVisible false.
         Number3 = Outlines == 3 ? "3." : null;
-        IsVisible = Outlines == 3 ? true : false;
+        IsVisible = Outlines == 3;
         Outline1H = LessonContents.Outline1H;
         Outline2H = LessonContents.Outline2H;
         Outline3H = LessonContents.Outline3H;

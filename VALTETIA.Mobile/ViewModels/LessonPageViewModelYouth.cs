@@ -68,11 +68,11 @@ namespace VALTETIA.Mobile.ViewModels
         /// <summary>
         /// Lower bounds for the zoomable sizes. The setters below clamp to these.
         /// </summary>
-        private int MinAvatarZ = 50;
+        private static int MinAvatarZ = 50;
         
         private int MinFZ = 15;
         
-        private int MinFZDate = 11;
+        private static int MinFZDate = 11;
         
         private int MinIconZ = 120;
 
@@ -326,7 +326,7 @@ namespace VALTETIA.Mobile.ViewModels
         [ObservableProperty]
         private bool leaderMode;
 
-        private int avatarSize { get; set; } = 50;
+        private int avatarSize { get; set; } = MinAvatarZ;
         
         private int fontSizeHeadings { get; set; } = MinFZH;
         
@@ -343,7 +343,7 @@ namespace VALTETIA.Mobile.ViewModels
         /// <summary>
         /// Starts at 11, which is also the date minimum.
         /// </summary>
-        private int fontSizeDate { get; set; } = 11;
+        private int fontSizeDate { get; set; } = MinFZDate;
 
         public int FontSizeHeadings
         {

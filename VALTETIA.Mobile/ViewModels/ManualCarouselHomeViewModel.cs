@@ -110,7 +110,7 @@ public partial class ManualCarouselHomeViewModel : BaseViewModel
         bool hasInternet;
         if (Availabilityfs)
         {
-            hasInternet = Connectivity.NetworkAccess == NetworkAccess.Internet ? true : false;
+            hasInternet = Connectivity.NetworkAccess == NetworkAccess.Internet;
             if (hasInternet)
             {
                 var VALTETIAContent = new ContentsData

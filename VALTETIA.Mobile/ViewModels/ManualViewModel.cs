@@ -64,7 +64,7 @@ public partial class ManualViewModel : BaseViewModel
     private MultipleContentsData valtetiaMultipleContentData = new MultipleContentsData();
 
     [ObservableProperty]
-    private string shownManual = AppResource.MANUAL_STUDENT.ToString();
+    private string shownManual = AppResource.MANUAL_STUDENT;
 
 
     /// <summary>
@@ -129,7 +129,7 @@ public partial class ManualViewModel : BaseViewModel
             BColor = systemGreen;
         }
 
-        ShownManual = AppResource.MANUAL_TEACHER.ToString();
+        ShownManual = AppResource.MANUAL_TEACHER;
         IsStudent = false;
     }
 
@@ -163,7 +163,7 @@ public partial class ManualViewModel : BaseViewModel
             BColor = systemTeal;
         }
 
-        ShownManual = AppResource.MANUAL_STUDENT.ToString();
+        ShownManual = AppResource.MANUAL_STUDENT;
         IsStudent = true;
     }
 
@@ -375,7 +375,7 @@ public partial class ManualViewModel : BaseViewModel
                     if (string.IsNullOrWhiteSpace(postfix))
                     {
                         var incompleteReference = AppResource.INCOMPLETE_REF;
-                        await Application.Current.MainPage.DisplayAlert(AppResource.ERROR.ToString(), incompleteReference, "Ok");
+                        await Application.Current.MainPage.DisplayAlert(AppResource.ERROR, incompleteReference, "Ok");
                         return;
                     }
 

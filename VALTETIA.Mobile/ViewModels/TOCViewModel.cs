@@ -71,7 +71,7 @@ namespace VALTETIA.Mobile.ViewModels
 		private bool isStudent = true;
 
 		[ObservableProperty]
-		private string shownManual = AppResource.MANUAL_STUDENT.ToString();
+		private string shownManual = AppResource.MANUAL_STUDENT;
 
 		public ObservableCollection<LanguagesData> TableOfContentsList { get; private set; }
 		public ObservableCollection<ContentsData> ManualContents { get; private set; }
@@ -201,7 +201,7 @@ namespace VALTETIA.Mobile.ViewModels
                 BColor = systemPink;
             }
 
-            ShownManual = AppResource.MANUAL_TEACHER.ToString();
+            ShownManual = AppResource.MANUAL_TEACHER;
 
 			IsStudent = false;
 		}
@@ -218,7 +218,7 @@ namespace VALTETIA.Mobile.ViewModels
 				BColor = systemTeal;
 			}
 
-			ShownManual = AppResource.MANUAL_STUDENT.ToString();
+			ShownManual = AppResource.MANUAL_STUDENT;
 
 			IsStudent = true;
 		}
@@ -524,7 +524,7 @@ namespace VALTETIA.Mobile.ViewModels
 
 	
 
-		[ObservablePropertyAttribute]
+		[ObservableProperty]
 		private string selectedFlag;
 	}
 }

@@ -223,7 +223,7 @@ namespace VALTETIA.Mobile.Views
                         if (string.IsNullOrWhiteSpace(trans_id))
                         {
                             errMsg = AppResource.INCOMPLETE_REF;
-                            await Application.Current.MainPage.DisplayAlert(AppResource.ERROR.ToString(), errMsg, "Ok");
+                            await Application.Current.MainPage.DisplayAlert(AppResource.ERROR, errMsg, "Ok");
                             return;
                         }
 
